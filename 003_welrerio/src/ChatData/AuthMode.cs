@@ -1,0 +1,11 @@
+namespace welrerio.ChatData {
+
+    /// <summary>
+    /// Kind of account a chat session signs in with.
+    /// </summary>
+    public enum AuthMode {
+        UserAccount,
+        SecurityAccount,
+        Patient
+    }
+}

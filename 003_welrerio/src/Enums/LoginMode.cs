@@ -1,0 +1,10 @@
+namespace welrerio.Enums {
+
+    /// <summary>
+    /// Login for one medicine line or for several.
+    /// </summary>
+    public enum LoginMode {
+        Single,
+        Several
+    }
+}

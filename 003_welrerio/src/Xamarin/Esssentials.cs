@@ -1,0 +1,6 @@
+namespace Xamarin
+{
+    class Esssentials
+    {
+    }
+}
