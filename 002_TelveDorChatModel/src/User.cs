@@ -61,6 +61,7 @@ namespace TelveDor.Chat.Model
         Pharmacy,
         Practitioner,
         Patient,
+        MondHygienist,
     }
 
     public enum MessageType
@@ -69,6 +70,7 @@ namespace TelveDor.Chat.Model
         File,
         Receipt,
         ApotheekCoach,
+        Link,
     }
 
     /// <summary>
