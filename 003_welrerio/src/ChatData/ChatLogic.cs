@@ -77,7 +77,7 @@ namespace welrerio.ChatData
         {
             try
             {
-                var client = new RestClient("https://chat.service.example");
+                var client = new RestClient(APIServices.WebServiceConfig.ChatUrl);
                 var request = new RestRequest("/user/?userid=" + userId, Method.Get);
                 request.AddHeader("Authorization", "Bearer " + Token);
 
@@ -96,7 +96,7 @@ namespace welrerio.ChatData
 
         public async Task<FileUploadResponse> UploadFile(string filePath)
         {
-            var client = new RestClient("https://chat.service.example");
+            var client = new RestClient(APIServices.WebServiceConfig.ChatUrl);
             var request = new RestRequest("/file" + "?session=" + App.HubSessionId, Method.Post);
             request.AddHeader("Authorization", "Bearer " + Token);
             request.AddHeader("Content-Type", "multipart/form-data");
@@ -115,7 +115,7 @@ namespace welrerio.ChatData
 
         public HistoryListResponse GetChatHistoryList(string token, string hubSessionId, int skip = 0, int take = 10)
         {
-            var client = new RestClient("https://chat.service.example");
+            var client = new RestClient(APIServices.WebServiceConfig.ChatUrl);
             var request = new RestRequest("/chathistory", Method.Get);
             request.RequestFormat = DataFormat.Json;
             request.AddHeader("Authorization", "Bearer " + token);
@@ -137,7 +137,7 @@ namespace welrerio.ChatData
         {
             try
             {
-                var client = new RestClient("https://chat.service.example");
+                var client = new RestClient(APIServices.WebServiceConfig.ChatUrl);
                 var request = new RestRequest("/chathistory/unread", Method.Get);
                 request.AddHeader("Authorization", "Bearer " + token);
                 request.AddQueryParameter("clientId", clientId.ToString());
@@ -160,7 +160,7 @@ namespace welrerio.ChatData
         public File GetChatHistoryAsPDF(Guid sessionId)
         {
 
-            var client = new RestClient("https://chat.service.example");
+            var client = new RestClient(APIServices.WebServiceConfig.ChatUrl);
             var request = new RestRequest("/chathistory/pdf", Method.Get);
             request.AddHeader("Authorization", "Bearer " + Token);
 

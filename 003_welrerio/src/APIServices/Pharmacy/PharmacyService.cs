@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using ApiServices.WebServices.RestService;
 using welrerio.APIServices.Models;
-using welrerio.APIServices.WebServices.Utils;
 using welrerio.Model;
 using welrerio.model;
 using Xamarin.Essentials;

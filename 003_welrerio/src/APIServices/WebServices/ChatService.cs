@@ -29,7 +29,7 @@ namespace welrerio.APIServices.WebServices
             // built.
             if (App.hubConnection == null || App.hubConnection.ConnectionId == null)
             {
-                App.hubConnection = new HubConnectionBuilder().WithUrl($"https://chat.pharmacy-backend.example/chathub", options => {
+                App.hubConnection = new HubConnectionBuilder().WithUrl(WebServiceConfig.ChatHubUrl, options => {
                     // The token is read on every connect and reconnect, so a renewed
                     // App.chatLogic.Token is picked up without rebuilding.
                     options.AccessTokenProvider = () =>

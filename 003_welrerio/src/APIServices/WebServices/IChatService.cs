@@ -1,6 +1,4 @@
 using TelveDor.Chat.Model;
-using TelveDor.Chat.Model.Request;
-using TelveDor.Chat.Model.Response;
 
 using System;
 using System.Linq;

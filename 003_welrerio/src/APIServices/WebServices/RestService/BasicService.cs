@@ -68,7 +68,7 @@ namespace ApiServices.WebServices.RestService
         /// <summary>
         /// Sends a request to the API and deserializes the response.
         /// </summary>
-        public async Task<T> CallApi<T, U>(Uri Url, WelrerioService Client, MethodType methodType, U RequestContent)
+        public async Task<T> CallApi<T, U>(Uri Url, WelrerioService Client, MethodType methodType, U RequestContent = default)
         {
             try
             {
