@@ -60,7 +60,7 @@ namespace welrerio
                 }
                 else
                 {
-                    DisplayAlert("", Resources.AppLanguage.no_internet_alert, Resources.AppLanguage.okay);
+                    DisplayAlert("", welrerio.Resources.AppLanguage.no_internet_alert, welrerio.Resources.AppLanguage.okay);
                 }
             });
         }
@@ -81,7 +81,7 @@ namespace welrerio
 
         protected async void PharmacyCodeInformation(object sender, EventArgs e)
         {
-            await DisplayAlert(Resources.AppLanguage.VCPharmacyCodeInfoMessageTitle, Resources.AppLanguage.VCPharmacyCodeInfoMessageMessage, Resources.AppLanguage.VCPharmacyCodeInfoMessageButton);
+            await DisplayAlert(welrerio.Resources.AppLanguage.VCPharmacyCodeInfoMessageTitle, welrerio.Resources.AppLanguage.VCPharmacyCodeInfoMessageMessage, welrerio.Resources.AppLanguage.VCPharmacyCodeInfoMessageButton);
         }
     }
 }

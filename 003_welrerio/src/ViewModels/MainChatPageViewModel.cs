@@ -8,16 +8,11 @@ using System.Windows.Input;
 using Xamarin.Forms;
 using welrerio;
 using welrerio.APIServices.WebServices;
-using welrerio.Dialogs;
 using welrerio.Views;
 using static welrerio.APIServices.WebServices.ChatService;
 using TelveDor.Chat.Model;
 using Newtonsoft.Json;
 using welrerio.APIServices.Models;
-using welrerio.Helpers;
-using welrerio.Resx;
-using welrerio.Services;
-using welreRio.Models.InternalModels;
 using System.Text.RegularExpressions;
 using System.Xml.Serialization;
 using Xamarin.Essentials;
@@ -319,7 +314,7 @@ namespace welrerio.ViewModels
                                 msgg = new Msg()
                                 {
                                     Id = Guid.Parse(item.id),
-                                    MessageType = TelveDor.Chat.Model.MessageType.Text,
+                                    MessageType = TelveDor.Chat.Model.MessageType.String,
                                     Body = item.body,
                                     IsRead = item.isRead,
                                     TimeStamp = item.timeStamp.ToString(),
@@ -577,7 +572,7 @@ namespace welrerio.ViewModels
                             msgg = new Msg()
                             {
                                 Id = Guid.Parse(item.id),
-                                MessageType = TelveDor.Chat.Model.MessageType.Text,
+                                MessageType = TelveDor.Chat.Model.MessageType.String,
                                 Body = item.body,
                                 IsRead = item.isRead,
                                 TimeStamp = item.timeStamp.ToString(),
@@ -723,7 +718,7 @@ namespace welrerio.ViewModels
                 Msg msgg = new Msg()
                 {
                     Id = storedData.Id,
-                    MessageType = TelveDor.Chat.Model.MessageType.Text,
+                    MessageType = TelveDor.Chat.Model.MessageType.String,
                     Body = storedData.Body,
                     IsRead = storedData.IsRead
                 };
@@ -796,6 +791,7 @@ namespace welrerio.ViewModels
                 updatedMessageList.Add(new MessageModel()
                 {
                     ID = msg.Id,
+                    IsRead = msg.IsRead,
                     IsFile = true,
                     IsOwnerMessage = isOwner,
                     FileName = msg.FileName,
@@ -809,6 +805,7 @@ namespace welrerio.ViewModels
                 updatedMessageList.Add(new MessageModel()
                 {
                     ID = msg.Id,
+                    IsRead = msg.IsRead,
                     IsLink = true,
                     IsOwnerMessage = isOwner,
                     Message = msg.Body,
@@ -822,6 +819,7 @@ namespace welrerio.ViewModels
                 MessageModel messageModel = new MessageModel()
                 {
                     ID = msg.Id,
+                    IsRead = msg.IsRead,
                     IsApotheekCoach = true,
                     IsOwnerMessage = isOwner,
                     Message = msg.Body,
@@ -842,6 +840,7 @@ namespace welrerio.ViewModels
                 updatedMessageList.Add(new MessageModel()
                 {
                     ID = msg.Id,
+                    IsRead = msg.IsRead,
                     IsMessage = true,
                     IsOwnerMessage = isOwner,
                     Message = msg.Body,

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using welrerio.APIServices.Models;
 using welrerio.Data;
-using welrerio.Helpers;
 using welrerio.model;
 using welrerio.Model;
 using welrerio.Resources;

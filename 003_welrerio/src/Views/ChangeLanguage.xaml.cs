@@ -56,7 +56,7 @@ namespace welrerio.Views
             base.OnAppearing();
             // The top inset keeps the navigation bar clear of the notch or status bar. The extra 5
             // adds a small gap below it.
-            Thickness padding = SafeAreaInsets(On<Xamarin.Forms.PlatformConfiguration.iOS>());
+            Thickness padding = On<Xamarin.Forms.PlatformConfiguration.iOS>().SafeAreaInsets();
             NavBar.SetTopPadding(padding.Top + 5);
             SideBar.UpdateNotificationCount();
         }

@@ -3,6 +3,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
 using Plugin.Connectivity;
+using Application = Xamarin.Forms.Application;
 
 namespace welrerio.Views
 {

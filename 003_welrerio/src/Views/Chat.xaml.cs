@@ -93,7 +93,7 @@ namespace welrerio.Views
             IndicatorSL.IsVisible = false;
             Indicator.IsRunning = false;
            
-            if (response != null && response.Status == BsnLoginCmdResultStatus.Ok)
+            if (response != null && response.Status == BsnLoginCmdResultStatus.Succesvol)
             {
                 App.patientDossier = response;
                 App.PatientNumberMemory = response.PatientNumber;

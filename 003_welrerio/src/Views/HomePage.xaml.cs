@@ -4,17 +4,12 @@ using welrerio.Resources;
 using Newtonsoft.Json;
 using RestSharp;
 using Newtonsoft.Json.Linq;
-using static welrerio.NotificationPage;
 using welrerio.Theme;
 using TelveDor.Chat.Model;
 using Microsoft.AspNetCore.SignalR.Client;
 using Xamarin.Forms;
 using Plugin.Connectivity;
-using welrerio.Database;
-using welrerio.Configs;
-using welrerio.Classes;
 using FFImageLoading.Forms;
-using welrerio.Helpers;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms.Xaml;
@@ -32,30 +27,26 @@ namespace welrerio.Views
             // Builds the XAML tree, so named elements such as NotificationIcon and ChatCount stay
             // null until this call returns.
             InitializeComponent();
+            PharmacyImage.Source = App.AppData.Setting.IconUrl;
         }
 
-        /// <summary>
-        /// View a particlar vaccination module
-        /// </summary>
-        /// <param name="sender"></param>
-        /// <param name="e"></param>
-        async void VaccinationTapped(object sender, EventArgs e)
+        protected override void OnAppearing()
         {
-            // Instantiate the Appointment Popup/modal and pass in the date and time of the vaccination appointment
-            Configs.PopupAppointment.Date = (e as TappedEventArgs).Parameter.ToString();
+            base.OnAppearing();
+            SideBar.updateSelected(1);
+            SideBar.UpdateNotificationCount();
+            NumberOfNotifications.Text = SideBar.NotificationCount.ToString();
+            NotificationIcon.IsVisible = SideBar.NotificationCount > 0;
+        }
 
-            // The tapped date is stored in PopupAppointment before this check, so it is already
-            // set even when booking is unavailable and no popup opens.
-            if (App.vaccinationAvailable == false)
-            {
-                DisplayMessage(AppLanguage.vaccination_not_available_title, AppLanguage.vaccination_not_available_body, AppLanguage.ok);
-            }
-            else
-            {
-                // The popup goes onto the Rg.Plugins.Popup stack, not the page navigation stack,
-                // so Navigation.PopAsync does not close it.
-                await PopupNavigation.Instance.PushAsync(new Controls.VaccinationPopup());
-            }
+        void GoToSettingsPage(object sender, EventArgs e)
+        {
+            Application.Current.MainPage = new NavigationPage(new SettingsPage());
+        }
+
+        void GoToContactPage(object sender, EventArgs e)
+        {
+            Application.Current.MainPage = new NavigationPage(new HomePageTabbed());
         }
 
         /// <summary>
@@ -66,7 +57,7 @@ namespace welrerio.Views
         async void RepeatPrescription(object sender, EventArgs e)
         {
             // Pushes onto the current navigation stack, so back returns to this dashboard.
-            await Navigation.PushAsync(new PrescriptionsPage());
+            await Navigation.PushAsync(new RepeatPrescription());
         }
 
         /// <summary>
@@ -78,7 +69,7 @@ namespace welrerio.Views
         {
             // Both the header bell and the Notifications tile are wired to this handler, so
             // changing the target page changes both.
-            await Navigation.PushAsync(new TestNotificationPage());
+            await Navigation.PushAsync(new Messages());
 
         }
 
@@ -89,7 +80,7 @@ namespace welrerio.Views
         /// <param name="e">Event arguments</param>
         async void ChatClicked(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new ChatPage());
+            await Navigation.PushAsync(new Chat());
         }
     }
 }

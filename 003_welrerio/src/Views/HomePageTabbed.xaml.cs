@@ -1,6 +1,5 @@
 using FFImageLoading.Forms;
 using welrerio.Controls;
-using welrerio.Helpers;
 using System;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;

@@ -2,10 +2,14 @@ using TelveDor.Chat;
 using TelveDor.Chat.Model;
 using welrerio.Controls;
 using welrerio.Resources;
-using welrerio.Services;
+using welrerio.APIServices.Models;
+using welrerio.APIServices.WebServices;
 using welrerio.ViewModels;
 using Rg.Plugins.Popup.Pages;
 using System;
+using System.IO;
+using System.Net.Http;
+using Xamarin.Essentials;
 using Xamarin.CommunityToolkit.Converters;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -31,17 +35,114 @@ namespace welrerio.Views
         private Label FileSize;
         private Label UploadButton;
         private ActivityIndicator FileUploading;
+        private MainChatPageViewModel viewModel;
+        private FileResult pickedFile;
 
-        /// <summary>
-        /// The view model receives the controls themselves, so InitializeComponent must run first;
-        /// before it, every field passed below is still null.
-        /// </summary>
         public MainChatPage()
         {
             InitializeComponent();
             HideElements();
 
-            BindingContext = new ChatViewModel(SidebarColumn, MainColumn, SideBar, MainStackLayout, MessageList, EntryStack, AlternateEntryStack, UploadStack, FileDetails, FileName, FileSize, UploadButton, FileUploading);
+            BindingContext = viewModel = new MainChatPageViewModel(new ChatService());
+        }
+
+        private void HideElements()
+        {
+            NavBar.HideBackButton = false;
+            NavBar.HideNotificationButton = false;
+            NavBar.HideSignOutButton = true;
+            SideBar.updateSelected(4);
+
+            if (Device.Idiom != TargetIdiom.Tablet)
+            {
+                MainColumn.Width = new GridLength(120, GridUnitType.Star);
+                MainStackLayout.Margin = new Thickness(-7, 0, 0, 0);
+            }
+            else if (Device.RuntimePlatform == "iOS")
+            {
+                MainColumn.Width = new GridLength(77, GridUnitType.Star);
+                SidebarColumn.Width = new GridLength(23, GridUnitType.Star);
+            }
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            // Read receipts go out only while the page is open; the reload marks what came in meanwhile.
+            App.IsChatPageOpen = true;
+            viewModel.GetChatHistoty();
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            App.IsChatPageOpen = false;
+        }
+
+        private async void DownloadChatHistoryTapped(object sender, EventArgs e)
+        {
+            var file = App.chatLogic.GetChatHistoryAsPDF(Guid.Parse(App.HubSessionId));
+            var path = Path.Combine(DependencyService.Get<IFileSystemHelper>().GetDownloadsFolderPath(), file.Name);
+            using (var client = new HttpClient())
+                System.IO.File.WriteAllBytes(path, await client.GetByteArrayAsync(file.Link));
+            await DisplayAlert(AppLanguage.download_chat_history, path, AppLanguage.okay);
+        }
+
+        private async void NotificationTapped(object sender, EventArgs e)
+        {
+            await Navigation.PushAsync(new Messages(), false);
+        }
+
+        private void MessageList_ItemTapped(object sender, ItemTappedEventArgs e)
+        {
+            var message = (MessageModel)e.Item;
+            if (message.IsFile)
+                viewModel.OpenFileCommand.Execute(message);
+            else if (message.IsLink)
+                viewModel.OpenLinkCommand.Execute(message);
+            else if (message.IsApotheekCoach && !string.IsNullOrWhiteSpace(message.FileLink))
+                viewModel.OpenUrlCommand.Execute(message);
+            else if (message.IsApotheekCoach)
+                viewModel.EmailTapped.Execute(message);
+        }
+
+        private void ViewCell_Tapped(object sender, EventArgs e)
+        {
+            MessageList.SelectedItem = null;
+        }
+
+        private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
+        {
+            viewModel.SendMsg();
+        }
+
+        private async void AttachButtonClicked(object sender, EventArgs e)
+        {
+            pickedFile = await FilePicker.PickAsync();
+            if (pickedFile == null)
+                return;
+
+            FileName.Text = pickedFile.FileName;
+            FileSize.Text = $"{new FileInfo(pickedFile.FullPath).Length / 1024.0:0.0} KB";
+            EntryStack.IsVisible = false;
+            UploadStack.IsVisible = true;
+        }
+
+        private void Cancel_Button_Clicked(object sender, EventArgs e)
+        {
+            pickedFile = null;
+            UploadStack.IsVisible = false;
+            EntryStack.IsVisible = true;
+        }
+
+        private async void Upload_Button_Clicked(object sender, EventArgs e)
+        {
+            UploadButton.IsVisible = false;
+            FileUploading.IsVisible = FileUploading.IsRunning = true;
+            await viewModel.SendFile(pickedFile.FullPath);
+            FileUploading.IsVisible = FileUploading.IsRunning = false;
+            UploadButton.IsVisible = true;
+            Cancel_Button_Clicked(sender, e);
         }
 
         /// <summary>
@@ -253,7 +354,7 @@ namespace welrerio.Views
                 SeparatorColor = Color.Transparent,
                 VerticalScrollBarVisibility = ScrollBarVisibility.Never,
                 HasUnevenRows = true,
-                ItemTemplate = new DataTemplate(new MessageTemplate { root = this }.LoadDataTemplate)
+                ItemTemplate = LoadDataTemplate()
             };
             Grid.SetRow(MessageList, 0);
             Grid.SetRowSpan(MessageList, 2);
@@ -270,7 +371,7 @@ namespace welrerio.Views
                 VerticalOptions = LayoutOptions.End,
                 Padding = new Thickness(0, 0, 0, 0)
             };
-            EntryStack.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsChatEnabled", converter: invertedBoolConverter));
+            EntryStack.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsChatEnabled"));
             Grid.SetRow(EntryStack, 1);
             AddTapHandler(EntryStack, TapGestureRecognizer_Tapped);
 
@@ -302,7 +403,7 @@ namespace welrerio.Views
                 VerticalOptions = LayoutOptions.End,
                 Padding = new Thickness(0, 0, 0, 0)
             };
-            AlternateEntryStack.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsChatEnabled"));
+            AlternateEntryStack.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsChatEnabled", converter: invertedBoolConverter));
             Grid.SetRow(AlternateEntryStack, 1);
 
             var disabledLabel = new Label

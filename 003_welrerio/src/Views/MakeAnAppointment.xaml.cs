@@ -1,7 +1,6 @@
 using welrerio.Controls;
 using welrerio.model;
 using welrerio.Model;
-using welrerio.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,6 +9,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
+using Picker = Xamarin.Forms.Picker;
 
 
 namespace welrerio.Views

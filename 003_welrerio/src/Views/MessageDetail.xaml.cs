@@ -39,7 +39,7 @@ namespace welrerio.Views
         {
             base.OnAppearing();
             SideBar.UpdateNotificationCount();
-            var safeAreaInsets = SafeAreaInsets(On<Xamarin.Forms.PlatformConfiguration.iOS>());
+            var safeAreaInsets = On<Xamarin.Forms.PlatformConfiguration.iOS>().SafeAreaInsets();
             // Keeps the top bar 8 units below the safe-area top inset.
             NavBar.SetTopPadding(safeAreaInsets.Top + 8);
         }

@@ -5,6 +5,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
+using Application = Xamarin.Forms.Application;
+using NavigationPage = Xamarin.Forms.NavigationPage;
 
 namespace welrerio.Views
 {
@@ -63,7 +65,7 @@ namespace welrerio.Views
 
             if (r == null)
             {
-                SuccessMessage.Text = Resources.AppLanguage.your_prescription + " ";
+                SuccessMessage.Text = welrerio.Resources.AppLanguage.your_prescription + " ";
 
                 // In this fallback every item is listed whatever its status, and each name is
                 // followed by ", ", so the last name also ends with a comma before the closing
@@ -81,7 +83,7 @@ namespace welrerio.Views
                     SuccessMessage.Text = SuccessMessage.Text + App.ResultSingle.medicineName;
                 }
 
-                SuccessMessage.Text = SuccessMessage.Text + Resources.AppLanguage.has_been_requested;
+                SuccessMessage.Text = SuccessMessage.Text + welrerio.Resources.AppLanguage.has_been_requested;
             }
             else
             {
@@ -99,7 +101,7 @@ namespace welrerio.Views
                         {
                             // Only accepted items go into the message, so an item with any other
                             // status is left out of all three lists.
-                            if (item.requestStatus == model.AddRequestStatus.Accepted)
+                            if (item.requestStatus == model.AddAanvraagCmdResultStatus.AanvraagGelukt)
                             {
                                 // A comma separator is added only after the first value, so a
                                 // single accepted item shows no leading comma.

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using welrerio.Views.CreateAppointment;
 using Xamarin.Essentials;
 
 using welrerio.Controls;

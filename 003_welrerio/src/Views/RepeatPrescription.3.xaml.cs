@@ -36,7 +36,7 @@ namespace welrerio.Views
             {
                 IndicatorSL.IsVisible = false;
                 Indicator.IsRunning = false;
-                if (response != null && response.Status == BsnLoginCmdResultStatus.OK)
+                if (response != null && response.Status == BsnLoginCmdResultStatus.Succesvol)
                 {
                     App.patientDossier = response;
                     App.PatientNumberMemory = response.PatientNumber;

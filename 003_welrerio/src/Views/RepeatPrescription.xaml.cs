@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using welrerio.Controllers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.PlatformConfiguration;
 using static Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page;
 using Xamarin.Essentials;
-using TelveDor.Chat.model;
 using Plugin.Connectivity.Abstractions;
 using System.Threading.Tasks;
 
@@ -273,92 +271,6 @@ namespace welrerio.Views
         }
 
         /// <summary>
-        /// Loads the pharmacy chat conversation for this patient, resolving the patient number
-        /// first when it is not yet known.
-        /// </summary>
-        private async void CheckAndOpenChat()
-        {
-            MessageResponse response = null;
-            IndicatorSL.IsVisible = true;
-
-            Indicator.IsRunning = true;
-            // Runs the patient lookup and conversation fetch, then disconnects from the chat.
-            Func<Task> task = async () =>
-            {
-                // The patient number is looked up only once; after that the stored value is
-                // reused.
-                if (App.PatientNumberMemory == null)
-                {
-                    // if App.patientnumber null get patientnumber in foreach loop
-                    if (App.loginMode == Enums.LoginMode.Several)
-                    {
-                        if (App.patientDossier == null)
-                        {
-                            App.patientDossier = await App.WelrerioService.Patient.getPatient(App.bsn.Value);
-                        }
-                        // When several repeats in the matching pharmacy carry this repeat number,
-                        // the last one found sets the patient number.
-                        foreach (var pharmacy in App.patientDossier.Pharmacies)
-                        {
-                            if (pharmacy.Code == long.Parse(App.PharmacyCode))
-                            {
-                                foreach (var repeat in pharmacy.Repeats)
-                                {
-                                    if (repeat.Number == App.repeatNumber)
-                                    {
-                                        App.PatientNumberMemory = pharmacy.PatientNumber;
-                                    }
-                                }
-                            }
-                        }
-                    }
-                    else // set patientnumber
-                    {
-                        // In Single mode the patient number comes from a dossier fetched by repeat
-                        // number and birth year, but only when no dossier was loaded yet.
-                        if (App.patientDossier == null)
-                        {
-                            App.patientDossier = await App.WelrerioService.Patient.getPatient(App.repeatNumber.Value, App.birthYear.Value);
-                            App.PatientNumberMemory = App.patientDossier.PatientNumber;
-                        }
-                    }
-                }
-
-
-
-                if (App.WelrerioService.Chat.Connected)
-                {
-                    // The conversation id is "r-" followed by the patient number, or by the
-                    // citizen service number when no patient number is known.
-                    if (!string.IsNullOrEmpty(App.PatientNumberMemory))
-                    {
-                        response = App.WelrerioService.Chat.Conversations.getMessages("r-" + App.PatientNumberMemory, App.PharmacyCode);
-                    }
-                    else
-                    {
-                        response = App.WelrerioService.Chat.Conversations.getMessages("r-" + App.bsn, App.PharmacyCode);
-                    }
-                    await App.WelrerioService.Chat.DisconnectAsync();
-                }
-                else
-                {
-                    if (!string.IsNullOrEmpty(App.PatientNumberMemory))
-                    {
-                        response = App.WelrerioService.Chat.Conversations.getMessages("r-" + App.PatientNumberMemory, App.PharmacyCode);
-                    }
-                    else
-                    {
-                        response = App.WelrerioService.Chat.Conversations.getMessages("r-" + App.bsn, App.PharmacyCode);
-                    }
-                    await App.WelrerioService.Chat.DisconnectAsync();
-                }
-            };
-            // The lookups and chat calls run off the UI thread.
-            await Task.Factory.StartNew(task);
-        }
-
-
-        /// <summary>
         /// Leaves this page for pharmacy selection, or for the chat check when the chat was chosen.
         /// </summary>
         private void moveForward()
@@ -370,7 +282,7 @@ namespace welrerio.Views
             {
                 if (Preferences.ContainsKey("RepeatNumber") && Preferences.ContainsKey("Bsn"))
                 {
-                    CheckAndOpenChat();
+                    _ = RequestMedication();
                 }
                 return;
             }

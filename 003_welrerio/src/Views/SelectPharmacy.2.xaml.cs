@@ -1,5 +1,3 @@
-using welrerio.Maps;
-using welrerio.Models;
 using welrerio.ViewModels;
 using System;
 using System.Net.Http;
@@ -8,14 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace welrerio.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SelectPharmacy : ContentPage
     {
-        public SelectPharmacy()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the row template for a list of Medicine items. The factory runs once per created
         /// cell, so each row gets its own labels and its own tap recognizer.
@@ -96,8 +88,8 @@ namespace welrerio.Views
 
                 var tapGesture = new TapGestureRecognizer();
                 tapGesture.Tapped += GetMedicineInformation;
-                // The tapped row's Medicine travels as the CommandParameter, which
-                // GetMedicineInformation reads from the event args.
+                // The tapped row's medicine line travels as the CommandParameter, which
+                // GetMedicineInformation reads from this recognizer.
                 tapGesture.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
 
                 var arrowLabel = new Label
@@ -134,17 +126,6 @@ namespace welrerio.Views
 
                 return new ViewCell { View = rootStack };
             });
-        }
-
-        void GetMedicineInformation(object sender, System.EventArgs e) {
-            // This assumes the event args are TappedEventArgs and the parameter is a Medicine. Any
-            // other binding context throws an InvalidCastException, and a null parameter throws
-            // when Id is read.
-            var context = (Medicine)((TappedEventArgs)e).Parameter;
-
-            // The returned task is not awaited, so this handler returns before navigation
-            // completes.
-            Navigation.PushAsync(new MedicineDetail(context.Id), true);
         }
     }
 }

@@ -3,8 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace welrerio.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Views/SelectPharmacy.xaml")]
     public partial class SelectPharmacy : ContentPage
     {
         private DataTemplate LoadPharmacyTemplate()

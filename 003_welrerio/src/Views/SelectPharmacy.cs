@@ -259,7 +259,7 @@ namespace welrerio.Views
         {
             // The medicine line is carried as the CommandParameter of the row's first gesture
             // recognizer. The Update callback refreshes the list after the detail page changes it.
-            MedicineInformation medicineInformation = new(((TapGestureRecognizer)((StackLayout)sender).GestureRecognizers[0]).CommandParameter as MedicineLineModel);
+            MedicineInformation medicineInformation = new MedicineInformation(((TapGestureRecognizer)((StackLayout)sender).GestureRecognizers[0]).CommandParameter as MedicineLineModel);
             medicineInformation.Update += delegate ()
             {
                 viewModel.UpdateMedicineList();
@@ -276,7 +276,7 @@ namespace welrerio.Views
                 IndicatorSL.IsVisible = false;
                 Indicator.IsRunning = false;
                 // In single mode, a null result is treated the same as a failed status.
-                if (App.ResultSingle == null || App.ResultSingle.requestStatus != AddAanvraagCmdResultStatus.OK)
+                if (App.ResultSingle == null || App.ResultSingle.requestStatus != AddAanvraagCmdResultStatus.AanvraagGelukt)
                 {
                     string medicine = "";
                     string date = "";
@@ -393,7 +393,7 @@ namespace welrerio.Views
                     // OrderConfirmation.
                     foreach (AddRequestResult result in App.ResultSeveral)
                     {
-                        if (result == null || result.requestStatus != AddAanvraagCmdResultStatus.OK)
+                        if (result == null || result.requestStatus != AddAanvraagCmdResultStatus.AanvraagGelukt)
                         {
                             string medicine = "";
                             string date = "";

@@ -8,19 +8,33 @@ using Xamarin.Forms.Xaml;
 
 namespace welrerio.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SelectPharmacy : ContentPage
     {
+        private ColumnDefinition SidebarColumn;
+        private ColumnDefinition MainColumn;
+        private SideBar SideBar;
+        private StackLayout MainStackLayout;
+        private NavigationBar NavBar;
+        private StackLayout SelectAllMedcineHeader;
+        private Label ClickIcon;
+        private Label ClickIcon1;
+        private ListView Medicines;
+        private ListView Locations;
+        private StackLayout DeliveryHeader;
+        private StackLayout PickupHeader;
+        private Label PickupHeading;
+        private Label PharmacySelected;
+        private Label PharmacySelected2;
+        private StackLayout CommentSection;
+        private Editor Comment;
+        private Label WordCount;
+        private Button PlaceOrderButton;
+        private StackLayout IndicatorSL;
+        private ActivityIndicator Indicator;
+
         /// <summary>
         /// Builds the page fully in code: sidebar column, scrolling order form, and a busy overlay
         /// sharing the main column.
-        /// </summary>
-        public SelectPharmacy()
-        {
-            InitializeComponent();
-        }
-
-        /// <summary>
         /// Styles are added to Resources before the controls that reference them dynamically.
         /// </summary>
         private void InitializeComponent()
@@ -148,7 +162,7 @@ namespace welrerio.Views
             Medicines.ItemSelected += Medicines_ItemSelected;
             Medicines.SetBinding(ListView.ItemsSourceProperty, "MedicinesList");
             Medicines.SetBinding(HeightRequestProperty, "MedicineStackHeight");
-            Medicines.ItemTemplate = new DataTemplate(new MedicineTemplate { root = this }.LoadDataTemplate);
+            Medicines.ItemTemplate = CreateMedicineTemplate();
             contentLayout.Children.Add(Medicines);
 
             DeliveryHeader = new StackLayout
@@ -241,7 +255,7 @@ namespace welrerio.Views
             Locations.SetValue(Xamarin.Forms.PlatformConfiguration.iOSSpecific.ListView.RowAnimationsEnabledProperty, false);
             Locations.SetBinding(ListView.ItemsSourceProperty, "PickupLocationsList");
             Locations.SetBinding(HeightRequestProperty, "LocationStackHeight");
-            Locations.ItemTemplate = new DataTemplate(new LocationTemplate { root = this }.LoadDataTemplate);
+            Locations.ItemTemplate = LoadPharmacyTemplate();
             contentLayout.Children.Add(Locations);
 
             CommentSection = new StackLayout

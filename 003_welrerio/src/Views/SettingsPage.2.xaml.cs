@@ -7,6 +7,18 @@ namespace welrerio.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SettingsPage : ContentPage
     {
+        private ColumnDefinition SidebarColumn;
+        private ColumnDefinition MainColumn;
+        private Controls.SideBar SideBar;
+        private StackLayout MainStackLayout;
+        private StackLayout NavBar;
+        private StackLayout BottomBar;
+        private Label PharmacyCode;
+        private Label PharmacyCodeCurrent;
+        private Label MobileNumberCurrent;
+        private TableSection TableSection;
+        private TableView MainTableView;
+
         /// <summary>
         /// Builds the page in code; named styles must be added before views reference them.
         /// </summary>
@@ -280,6 +292,9 @@ namespace welrerio.Views
                 PrivacyCell,
                 MobileNumberCell
             };
+            var LogOutCell = new TextCell { Text = AppLanguage.log_out, TextColor = Color.FromHex("#224C63") };
+            LogOutCell.Tapped += LogOut;
+            TableSection.Add(LogOutCell);
 
             MainTableView = new TableView
             {

@@ -1,12 +1,13 @@
 using System;
 using welrerio.APIServices.Models;
 using welrerio.Controls;
-using welrerio.Managers;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using PageiOS = Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page;
+using Application = Xamarin.Forms.Application;
+using NavigationPage = Xamarin.Forms.NavigationPage;
 
 namespace welrerio.Views
 {
@@ -121,7 +122,7 @@ namespace welrerio.Views
 
         private void GoToContactPage(object sender, EventArgs e)
         {
-            Application.Current.MainPage = new NavigationPage(new ContactInfo());
+            Application.Current.MainPage = new NavigationPage(new HomePageTabbed());
         }
     }
 }
