@@ -55,6 +55,8 @@ namespace welrerio
             chatLogic = new ChatLogic();
             Token = CrossFirebasePushNotification.Current.Token;
             CrossFirebasePushNotification.Current.OnTokenRefresh += (s, e) => Token = e.Token;
+            // The plugin outlives an App made anew in the same process: one handler, or each push is stored again per App.
+            CrossFirebasePushNotification.Current.OnNotificationReceived -= PushNotificationReceived;
             CrossFirebasePushNotification.Current.OnNotificationReceived += PushNotificationReceived;
 
             // A saved privacy PIN is asked before anything else.
@@ -79,7 +81,7 @@ namespace welrerio
         /// <summary>
         /// A push message is kept in the local store and listed with the server's messages.
         /// </summary>
-        async void PushNotificationReceived(object sender, FirebasePushNotificationDataEventArgs e)
+        static async void PushNotificationReceived(object sender, FirebasePushNotificationDataEventArgs e)
         {
             var message = new Message
             {

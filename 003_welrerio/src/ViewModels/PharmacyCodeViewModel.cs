@@ -203,6 +203,8 @@ namespace welrerio.ViewModels
                 // Set only after both sources are merged, so readers of MessageList can wait on
                 // this flag.
                 App.LoadingCompleted = true;
+                // The home page is shown before the messages are in.
+                ((Application.Current.MainPage as NavigationPage)?.CurrentPage as HomePage)?.UpdateNotificationCount();
             });
 
         }

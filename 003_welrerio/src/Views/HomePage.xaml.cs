@@ -34,6 +34,14 @@ namespace welrerio.Views
         {
             base.OnAppearing();
             SideBar.updateSelected(1);
+            UpdateNotificationCount();
+        }
+
+        /// <summary>
+        /// Unread messages on the sidebar and the badge; also called when the messages preloaded at sign-in are in.
+        /// </summary>
+        public void UpdateNotificationCount()
+        {
             SideBar.UpdateNotificationCount();
             NumberOfNotifications.Text = SideBar.NotificationCount.ToString();
             NotificationIcon.IsVisible = SideBar.NotificationCount > 0;

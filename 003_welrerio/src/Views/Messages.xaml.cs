@@ -80,7 +80,9 @@ namespace welrerio.Views
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            // Rebound on each appearance so that read flags changed on the detail page are shown.
+            // Rebound on each appearance so that read flags changed on the detail page are shown;
+            // setting the same list again would not rebind.
+            MessagesList.ItemsSource = null;
             MessagesList.ItemsSource = App.MessageList;
 
             SideBar.UpdateNotificationCount();
