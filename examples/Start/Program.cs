@@ -56,6 +56,8 @@ static List<object> Show(Page page)
     var items = new List<object>();
     Console.WriteLine($"\n== {page.GetType().Name} {page.Title}");
     Walk(page, items, "");
+    if (page.Parent is TabbedPage tabs)
+        foreach (var tab in tabs.Children.Where(t => t != page)) { items.Add(tab); Console.WriteLine($"[{items.Count}] tab {tab.Title}"); }
     return items;
 }
 
@@ -71,7 +73,7 @@ static void Walk(Element element, List<object> items, string indent)
         case Button button: Console.WriteLine($"{indent}{Number(button)} button {button.Text}"); return;
         case Label label when label.FormattedText != null || !string.IsNullOrWhiteSpace(label.Text) && !label.Text.All(c => c >= '\uE000' && c <= '\uF8FF'): Console.WriteLine($"{indent}{label.FormattedText?.ToString() ?? label.Text}"); return;
         case ListView list:
-            foreach (var cell in list.TemplatedItems) { Console.Write($"{indent}{Number((list, cell))} row "); Walk(cell, new List<object>(), ""); Console.WriteLine(); }
+            foreach (var cell in list.TemplatedItems) { Console.Write($"{indent}{Number((list, cell))} row "); Walk(cell, items, ""); Console.WriteLine(); }
             return;
         case TableView table:
             foreach (var cell in table.Root.SelectMany(section => section)) { Console.Write($"{indent}{Number((table, cell))} "); Walk(cell, new List<object>(), ""); Console.WriteLine(); }
@@ -92,6 +94,7 @@ static void Tap(object item)
         case Button button: ((IButtonController)button).SendClicked(); break;
         case ValueTuple<ListView, Cell> row: ((IListViewController)row.Item1).NotifyRowTapped(row.Item1.TemplatedItems.IndexOf(row.Item2), row.Item2); break;
         case ValueTuple<TableView, Cell> tableRow: ((ITableViewController)tableRow.Item1).Model.RowSelected(tableRow.Item2); break;
+        case Page tab when tab.Parent is TabbedPage tabs: tabs.CurrentPage = tab; break;
         case View view: foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>()) tap.SendTapped(view); break;
         default: throw new ArgumentException("not a tappable item");
     }

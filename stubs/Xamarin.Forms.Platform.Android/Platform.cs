@@ -21,6 +21,8 @@ namespace Xamarin.Forms.Platform.Android
         static Application app;
         static VisualElement focused;
         static bool installed;
+        // MessagingCenter holds its subscribers weakly: the host is kept here so its alert handlers live as long as the app.
+        static readonly object host = new object();
 
         /// <summary>The renderer made for the element when it was shown (Entry and Picker, and any [ExportRenderer] type), or null.</summary>
         public static IVisualElementRenderer GetRenderer(VisualElement element) =>
@@ -30,7 +32,6 @@ namespace Xamarin.Forms.Platform.Android
         {
             if (installed) return;
             installed = true;
-            var host = new object();
             MessagingCenter.Subscribe<Page, AlertArguments>(host, Page.AlertSignalName, (p, a) => HeadlessHost.Open(a));
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(host, Page.ActionSheetSignalName, (p, a) => HeadlessHost.Open(a));
             PopupNavigation.Instance.Pushed += (s, e) => Run(() => { Attach(e.Page); e.Page.SendAppearing(); });

@@ -51,7 +51,13 @@ namespace welrerio.Controls
 
         void HomeTapped(object sender, EventArgs e) => Open(new HomePage());
 
-        void RepeatPrescriptionTapped(object sender, EventArgs e) => Open(new RepeatPrescription());
+        void RepeatPrescriptionTapped(object sender, EventArgs e)
+        {
+            var main = Application.Current.MainPage;
+            var page = new RepeatPrescription();
+            // With saved details the page has already moved on to the pharmacy selection.
+            if (Application.Current.MainPage == main) Open(page);
+        }
 
         void NotificationsTapped(object sender, EventArgs e) => Open(new Messages());
 

@@ -610,9 +610,11 @@ namespace welrerio.ViewModels
         {
             if (!string.IsNullOrWhiteSpace(filePath))
             {
-                // Uploads first, then sends the returned name and link over the hub.
+                // Uploads first, then sends the returned name and link over the hub; a refused
+                // upload sends nothing.
                 var response = await App.chatLogic.UploadFile(filePath);
-                await chatService.SendFile(App.hubConnection.ConnectionId, response.name, response.link);
+                if (response != null)
+                    await chatService.SendFile(App.hubConnection.ConnectionId, response.name, response.link);
             }
         }
 

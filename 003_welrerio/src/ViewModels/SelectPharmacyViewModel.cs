@@ -121,9 +121,8 @@ namespace welrerio.ViewModels
                         medicine.StatusBg = Color.Transparent;
                         medicine.StatusColor = Color.Transparent;
                     }
-                    // A line starts checked only if available and the pharmacy setting checks
-                    // medicines by default.
-                    MedicinesList.Add(new MedicineLineModel(medicine, isAvailable && App.AppData.Setting.MedicinesCheckedByDefault));
+                    // A line starts unchecked; the default or saved selection below checks it.
+                    MedicinesList.Add(new MedicineLineModel(medicine, false));
                 }
                 if (MedicineFlag)
                 {

@@ -107,6 +107,10 @@ namespace welrerio.Views
                 // several-login mode; the alert below is then shown on that new page, not on this
                 // one.
                 App.loginMode = LoginMode.Several;
+                // The refused credentials are forgotten first, so the new form does not pass them
+                // straight on again; BirthYear is kept.
+                Preferences.Remove("RepeatNumber");
+                Preferences.Remove("Bsn");
                 var nav = new Xamarin.Forms.NavigationPage(new RepeatPrescription());
                 App.Current.MainPage = nav;
 
@@ -131,16 +135,11 @@ namespace welrerio.Views
                                                             AppLanguage.okay
                                                             );
                 }
-
-                // The saved credentials are forgotten only after the user has dismissed the alert;
-                // BirthYear is kept.
-                Preferences.Remove("RepeatNumber");
-                Preferences.Remove("Bsn");
             }
 
             // Runs on both paths and reads BirthYear after the clear above, so it still finds a
-            // value; if BirthYear was never saved, int.Parse throws here.
-            App.birthYear = int.Parse(Preferences.Get("BirthYear", null));
+            // value; if BirthYear was never saved, it is 0.
+            App.birthYear = int.Parse(Preferences.Get("BirthYear", "0"));
         }
 
  

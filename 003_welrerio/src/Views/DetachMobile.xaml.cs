@@ -13,12 +13,12 @@ namespace welrerio.Views
     {
         /// <summary>
         /// Shows the account's linked number and lets the user unlink it; the label reflects
-        /// App.PhoneNumber at construction time only.
+        /// the saved number at construction time only.
         /// </summary>
         public DetachMobile()
         {
             InitializeComponent();
-            AlreadyTextLabel.Text = App.PhoneNumber;
+            AlreadyTextLabel.Text = Preferences.Get("PhoneNumber", null);
 
             SideBar.updateSelected(5);
 

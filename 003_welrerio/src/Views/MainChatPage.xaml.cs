@@ -8,6 +8,7 @@ using welrerio.ViewModels;
 using Rg.Plugins.Popup.Pages;
 using System;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using Xamarin.Essentials;
 using Xamarin.CommunityToolkit.Converters;
@@ -44,6 +45,7 @@ namespace welrerio.Views
             HideElements();
 
             BindingContext = viewModel = new MainChatPageViewModel(new ChatService());
+            viewModel.ScrollToEnd = () => Device.BeginInvokeOnMainThread(() => MessageList.ScrollTo(viewModel.MessagesList.LastOrDefault(), ScrollToPosition.End, false));
         }
 
         private void HideElements()

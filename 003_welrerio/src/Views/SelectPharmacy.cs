@@ -93,16 +93,16 @@ namespace welrerio.Views
                 PickupHeader.IsVisible = App.AppData.Pharmacy.DeliveryPossible;
 
             // ClickIcon1 glyphs are paired with list state: F106 is used for open and F107 for
-            // closed elsewhere in this page.
+            // closed, as elsewhere in this page.
             if (!App.AppData.Setting.DirectDeliveryVisible)
                 {
                     Locations.IsVisible = false;
-                    ClickIcon1.Text = "\uF106";
+                    ClickIcon1.Text = "\uF107";
                 }
                 else
                 {
                     Locations.IsVisible = true;
-                    ClickIcon1.Text = "\uF107";
+                    ClickIcon1.Text = "\uF106";
                 }
 
             if (App.loginMode == LoginMode.Single && App.AppData.Setting.AllowPatientRemarks)
@@ -214,6 +214,10 @@ namespace welrerio.Views
                 // whole navigation root with a fresh RepeatPrescription page.
                 IsBusy = false;
                 App.loginMode = LoginMode.Single;
+                // The repeat number and Bsn are cleared only on failure, so the same pair is not
+                // reused for the next attempt; first, so the fresh page shows its form.
+                Preferences.Remove("RepeatNumber");
+                Preferences.Remove("Bsn");
                 Application.Current.MainPage = new NavigationPage(new RepeatPrescription());
                 // The pop is queued on the main thread so it runs after the root page has been
                 // swapped.
@@ -227,10 +231,6 @@ namespace welrerio.Views
                 {
                     await Application.Current.MainPage.DisplayAlert("", AppLanguage.credentials_alert, AppLanguage.okay);
                 }
-                // The repeat number and Bsn are cleared only on failure, so the same pair is not
-                // reused for the next attempt.
-                Preferences.Remove("RepeatNumber");
-                Preferences.Remove("Bsn");
             }
             // This runs after both branches, so it needs BirthYear to still be stored at this
             // point.

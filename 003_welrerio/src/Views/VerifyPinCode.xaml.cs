@@ -19,6 +19,7 @@ namespace welrerio.Views
         public VerifyPinCode()
         {
             InitializeComponent();
+            SideBar.updateSelected(5);
             // Phones get a fixed 120-unit main column; iOS tablets get fixed narrow columns; other
             // tablets keep the star widths but get larger digit boxes.
             if (Device.Idiom != TargetIdiom.Tablet)

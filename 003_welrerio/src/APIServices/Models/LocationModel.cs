@@ -141,8 +141,7 @@ namespace welrerio.APIServices.Models
         }
 
         /// <summary>
-        /// Email and City are not copied from the location, so they stay null and Address is always
-        /// "".
+        /// Email is not copied from the location, so it stays null.
         /// </summary>
         public LocationModel(Location location, bool isSelected, bool show)
         {
@@ -151,6 +150,7 @@ namespace welrerio.APIServices.Models
             Telephone = location.Telephone;
             Website = location.Website;
             ZipCode = location.ZipCode;
+            City = location.City;
             LocationNumber = location.LocationNumber;
             HouseNumber = location.HouseNumber;
             HouseNumberAppendix = location.HouseNumberAppendix;

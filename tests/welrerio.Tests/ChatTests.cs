@@ -1,0 +1,224 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using File = System.IO.File;
+using System.Linq;
+using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.SignalR.Client;
+using Newtonsoft.Json;
+using TelveDor.Chat.JwtBearer;
+using TelveDor.Chat.Model;
+using welrerio.APIServices.Models;
+using welrerio.Resources;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+using static welrerio.Tests.AppDriver;
+
+namespace welrerio.Tests
+{
+    /// <summary>Job 9: the patient chats with a pharmacist; the pharmacist is a second hub client.</summary>
+    public class ChatTests
+    {
+        static readonly Guid Anna = Guid.Parse("dfa399e3-e20e-4eb5-ae16-da62ff52fab7");
+
+        /// <summary>The pharmacist Sanne Visser, connected to the chat with Anna.</summary>
+        sealed class Pharmacist : IDisposable
+        {
+            readonly HubConnection hub;
+            string session;
+            public readonly List<Msg> Received = new List<Msg>();
+            public readonly List<Guid> Read = new List<Guid>();
+
+            public Pharmacist()
+            {
+                var token = new JwtBearerFactory(new JwtBearerOptions { SigningKey = "YOUR_SIGNING_KEY", Issuer = "YOUR_ISSUER", Audience = "YOUR_AUDIENCE", ExpireInMinutes = 10 })
+                    .GenerateAccessToken(new User { Id = Guid.Parse("ce30ade0-f620-4e3b-86c0-57a776a3ba20"), Name = "Sanne Visser (apotheker)" }, new SessionOptions { EndPoint = Anna });
+                hub = new HubConnectionBuilder().WithUrl(Environment.GetEnvironmentVariable("WELRERIO_CHAT_HUB_URL"), o => o.AccessTokenProvider = () => Task.FromResult(token)).Build();
+                hub.On<string, object, object>("Start", (s, u, users) => session = s);
+                hub.On<object>("Receive", m => { lock (Received) Received.Add(JsonConvert.DeserializeObject<Msg>(m.ToString())); });
+                hub.On<string, Guid[]>("MessagesRead", (s, ids) => { lock (Read) Read.AddRange(ids); });
+                hub.StartAsync().Wait();
+                SpinWait.SpinUntil(() => session != null, 10000);
+            }
+
+            public void Call(string method, params object[] args) => hub.InvokeCoreAsync(method, args.Prepend(session).ToArray()).Wait();
+
+            /// <summary>Sends a message and waits until the server relays it back.</summary>
+            public Msg Send(string body)
+            {
+                Call("Send", body);
+                Msg sent = null;
+                SpinWait.SpinUntil(() => { lock (Received) return (sent = Received.LastOrDefault(m => m.Body == body)) != null; }, 10000);
+                return sent;
+            }
+
+            public void Dispose() => hub.DisposeAsync().AsTask().Wait();
+        }
+
+        static void SaveAnna()
+        {
+            Preferences.Set("BirthYear", "1975");
+            Preferences.Set("RepeatNumber", "700001");
+            Preferences.Set("Bsn", "123456782");
+        }
+
+        /// <summary>From the Chat page: the pharmacy tile, then the first pharmacy user in the popup.</summary>
+        static void OpenChatWithSanne()
+        {
+            WaitFor(() => CurrentPage is Views.Chat);
+            Tap(AppLanguage.chat_with_pharmacy);
+            Assert.IsType<Views.Popups.ModalPopup>(CurrentPage);
+            HeadlessHost.Invoke(() => Find<Picker>("PharmacyUsers").SelectedIndex = 0);
+            Tap("Start");
+            WaitFor(() => CurrentPage is Views.MainChatPage && Texts().Contains("Ja, dat kan zonder problemen. Neem de metformine wel tijdens de maaltijd in."));
+        }
+
+        static List<MessageModel> Rows => HeadlessHost.Invoke(() => Find<ListView>("MessageList").ItemsSource.Cast<MessageModel>().ToList());
+
+        static void TapRow(Func<MessageModel, bool> which) => AppDriver.TapRow(Find<ListView>("MessageList"), Rows.FindLastIndex(m => which(m)));
+
+        [Fact]
+        public void ChatWithThePickedPharmacistShowsHistorySendsReceivesAndMarksRead()
+        {
+            StartSignedIn(SaveAnna);
+            using (var pharmacist = new Pharmacist())
+            {
+                Tap(AppLanguage.Chat);
+                WaitFor(() => CurrentPage is Views.Chat);
+                Tap(AppLanguage.chat_with_pharmacy);
+                Tap("Start");
+                Assert.Equal("Please select a user first", Alert);
+                Answer();
+                HeadlessHost.Invoke(() => Find<Picker>("PharmacyUsers").SelectedIndex = 0);
+                Tap("Start");
+                WaitFor(() => CurrentPage is Views.MainChatPage && Texts().Contains("Ja, dat kan zonder problemen. Neem de metformine wel tijdens de maaltijd in."));
+                Assert.Contains("Apotheek De Linde", Texts());
+                Assert.Contains("Online", Texts());
+                Assert.Contains("Goedemiddag, mag ik de metformine bij de paracetamol innemen?", Texts());
+
+                Type(All<Entry>().Single(), "Wanneer ligt de paracetamol klaar?");
+                Tap(Find<StackLayout>("EntryStack"));
+                WaitFor(() => pharmacist.Received.Any(m => m.Body == "Wanneer ligt de paracetamol klaar?"));
+                WaitFor(() => Texts().Contains("Wanneer ligt de paracetamol klaar?") && All<Entry>().Single().Text == "");
+
+                object scrolledTo = null;
+                HeadlessHost.Invoke(() =>
+                {
+                    var list = Find<ListView>("MessageList");
+                    ((IVisualElementController)list).IsPlatformEnabled = true; // as its Android renderer does
+                    list.ScrollToRequested += (s, e) => scrolledTo = ((ITemplatedItemsListScrollToRequestedEventArgs)e).Item;
+                });
+                var answer = pharmacist.Send("Morgen na tien uur.");
+                WaitFor(() => Texts().Contains("Morgen na tien uur."));
+                Assert.Equal("Morgen na tien uur.", (scrolledTo as MessageModel)?.Message);
+                WaitFor(() => pharmacist.Read.Contains(answer.Id));
+
+                pharmacist.Call("Typing");
+                WaitFor(() => Texts().Contains("Typing..."));
+                pharmacist.Call("EndTyping");
+                WaitFor(() => !Texts().Contains("Typing...") && Texts().Contains("Online"));
+            }
+            WaitFor(() => Texts().Contains("Sanne Visser (apotheker) has left the chat"));
+        }
+
+        [Fact]
+        public void AttachedFilesLinksAndEmailsOpenTheHistoryDownloadsAsPdfAndTheShortcutOpensNotifications()
+        {
+            string tooBig = Path.GetTempFileName(), file = Path.Combine(Path.GetTempPath(), "recept-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllBytes(tooBig, new byte[31_000_000]);
+            File.WriteAllBytes(file, new byte[2048]);
+            StartSignedIn(SaveAnna);
+            using var pharmacist = new Pharmacist();
+            pharmacist.Send("Uw recept staat online, click on this link recipe: https://recept.example/r/42");
+            pharmacist.Send("<header>Uw bestelling</header><message>Ligt klaar.</message><name>Sanne Visser</name><email>E-mail s.visser@apotheekdelinde.example</email><finish>Groet</finish>");
+            Tap(HeadlessHost.Invoke(() => Find<Controls.SideBar>("SideBar").FindByName<StackLayout>("Items").Children[3]));
+            OpenChatWithSanne();
+
+            var errors = HeadlessHost.Errors.Count;
+            var attach = HeadlessHost.Invoke(() => Find<StackLayout>("EntryStack").Children[0]);
+            void Pick(string path) { Tap(attach); FilePicker.Answer(path); Idle(); }
+            Pick(tooBig);
+            Tap(Find<Label>("UploadButton"));
+            WaitFor(() => Find<StackLayout>("EntryStack").IsVisible);
+            Assert.Equal(errors, HeadlessHost.Errors.Count);
+            File.Delete(tooBig);
+            Pick(file);
+            Assert.Equal(new[] { Path.GetFileName(file), $"{2.0:0.0} KB" }, new[] { Find<Label>("FileName").Text, Find<Label>("FileSize").Text });
+            Tap(HeadlessHost.Invoke(() => Find<StackLayout>("UploadStack").Children[0]));
+            Assert.True(Find<StackLayout>("EntryStack").IsVisible && !Find<StackLayout>("UploadStack").IsVisible);
+            Pick(file);
+            Tap(Find<Label>("UploadButton"));
+            WaitFor(() => pharmacist.Received.Any(m => m.FileName == Path.GetFileName(file)));
+            var link = pharmacist.Received.Last().FileLink;
+            using (var http = new HttpClient())
+                Assert.Equal(2048, http.GetByteArrayAsync(link).Result.Length);
+            Assert.Single(pharmacist.Received, m => m.MessageType == MessageType.File);
+            WaitFor(() => Texts().Contains(Path.GetFileName(file)));
+            TapRow(m => m.IsFile);
+            Assert.Equal(new Uri(link), Launcher.Opened.Last());
+            TapRow(m => m.IsApotheekCoach);
+            Assert.Equal(new Uri("mailto:s.visser@apotheekdelinde.example"), Launcher.Opened.Last());
+
+            Tap(AppLanguage.download_chat_history);
+            WaitFor(() => Alert != null);
+            Assert.StartsWith(Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryDownloads).AbsolutePath, Alert);
+            Assert.Equal("%PDF", new string(File.ReadAllText(Alert).Take(4).ToArray()));
+            Answer();
+
+            TapRow(m => m.IsLink);
+            WaitFor(() => CurrentPage is Views.ChatWebView);
+            Assert.Equal("https://recept.example/r/42", ((UrlWebViewSource)Find<WebView>("webview").Source).Url);
+            HeadlessHost.Invoke(() => Xamarin.Forms.Application.Current.MainPage.SendBackButtonPressed());
+            Idle();
+            Tap(AppLanguage.Notification);
+            Assert.IsType<Views.Messages>(CurrentPage);
+        }
+
+        [Fact]
+        public void ARefusedLoginSendsTheUserBackToTheRepeatPrescriptionFormWithItsAlert()
+        {
+            StartSignedIn(() => { SaveAnna(); Preferences.Set("RepeatNumber", "799999"); });
+            Tap(AppLanguage.Chat);
+            WaitFor(() => Alert != null);
+            Assert.Equal(AppLanguage.invalid_redial_number_message, Alert);
+            Answer();
+            Thread.Sleep(1000);
+            Idle();
+            Assert.Null(Alert);
+            Assert.IsType<Views.RepeatPrescription>(CurrentPage);
+            Assert.Equal(new[] { false, false, true }, new[] { "RepeatNumber", "Bsn", "BirthYear" }.Select(Preferences.ContainsKey));
+
+            var errors = HeadlessHost.Errors.Count;
+            StartSignedIn(() => Preferences.Remove("BirthYear"));
+            Tap(AppLanguage.Chat);
+            WaitFor(() => Alert != null);
+            Assert.Equal(AppLanguage.credentials_alert, Alert);
+            Answer();
+            Assert.Equal(errors, HeadlessHost.Errors.Count);
+        }
+
+        [Fact]
+        public void MessagesThatCameWhileTheChatWasClosedAreMarkedReadOnReopeningAndANonPatientCannotType()
+        {
+            StartSignedIn(SaveAnna);
+            using var pharmacist = new Pharmacist();
+            Tap(AppLanguage.Chat);
+            OpenChatWithSanne();
+            HeadlessHost.Invoke(() => Xamarin.Forms.Application.Current.MainPage.SendBackButtonPressed());
+            Idle();
+            var waiting = pharmacist.Send("Uw herhaalrecept ligt klaar.");
+            Thread.Sleep(500);
+            Assert.DoesNotContain(waiting.Id, pharmacist.Read);
+
+            HeadlessHost.Invoke(() => App.AppData.ApotheekPatient = false);
+            OpenChatWithSanne();
+            WaitFor(() => pharmacist.Read.Contains(waiting.Id));
+            Assert.Contains("Uitgeschakeld", Texts());
+            Assert.Empty(All<Entry>());
+        }
+    }
+}
