@@ -44,7 +44,7 @@ namespace welrerio.Tests
         public void ALineShowsItsDetailsStopsAndResumesKeepsACommentAndPlaysItsVideo()
         {
             LogIn();
-            Preferences.Remove("OMEPRAZOL 20MG CAPSULE MSR");
+            Preferences.Remove("METFORMINE 500MG TABLET");
             Open("SIMVASTATINE 40MG TABLET");
             Assert.Equal(new[] { "700004", "90", "stuk", "1 maal daags 1 tablet voor de nacht", "Stopped" },
                 new[] { "RepeatNumberLabel", "QuantityLabel", "UnitLabel", "DosageLabel", "StatusLabel" }.Select(n => Find<Label>(n).Text));
@@ -53,14 +53,16 @@ namespace welrerio.Tests
             Assert.Equal("Available", Find<Label>("StatusLabel").Text);
             StopOrResume(AppLanguage.stop_medication, AppLanguage.StatusStopped);
 
-            Open("OMEPRAZOL 20MG CAPSULE MSR");
+            Open("METFORMINE 500MG TABLET");
             Tap(AppLanguage.add_a_comment);
             Write(Find<Editor>("Comment"), "Na het eten");
             Assert.Equal("11/255", Find<Label>("WordCount").Text);
             Tap("Save");
             Tap("\uf060");
-            Open("OMEPRAZOL 20MG CAPSULE MSR");
+            Open("METFORMINE 500MG TABLET");
             Assert.Equal("Na het eten", Find<Editor>("Comment").Text);
+            Tap("\uf060");
+            Open("OMEPRAZOL 20MG CAPSULE MSR");
 
             Tap(AppLanguage.view_package_insert);
             WaitFor(() => CurrentPage is VideoWebView);
