@@ -78,7 +78,8 @@ namespace welrerio.Tests
         /// <summary>All visible texts of the current page.</summary>
         public static List<string> Texts() => All<Label>().Select(l => l.Text).Where(t => !string.IsNullOrEmpty(t)).ToList();
 
-        static IEnumerable<Element> Walk(Element element)
+        /// <summary>The element and its visible descendants, list rows included.</summary>
+        public static IEnumerable<Element> Walk(Element element)
         {
             if (element is VisualElement visual && !visual.IsVisible) yield break;
             yield return element;
@@ -88,9 +89,9 @@ namespace welrerio.Tests
                     yield return descendant;
         }
 
-        public static void Type(Entry entry, string text)
+        public static void Type(InputView input, string text)
         {
-            HeadlessHost.Invoke(() => entry.Text = text);
+            HeadlessHost.Invoke(() => input.Text = text);
             Idle();
         }
 

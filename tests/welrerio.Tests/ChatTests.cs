@@ -59,13 +59,6 @@ namespace welrerio.Tests
             public void Dispose() => hub.DisposeAsync().AsTask().Wait();
         }
 
-        static void SaveAnna()
-        {
-            Preferences.Set("BirthYear", "1975");
-            Preferences.Set("RepeatNumber", "700001");
-            Preferences.Set("Bsn", "123456782");
-        }
-
         /// <summary>From the Chat page: the pharmacy tile, then the first pharmacy user in the popup.</summary>
         static void OpenChatWithSanne()
         {
@@ -84,7 +77,7 @@ namespace welrerio.Tests
         [Fact]
         public void ChatWithThePickedPharmacistShowsHistorySendsReceivesAndMarksRead()
         {
-            StartSignedIn(SaveAnna);
+            StartSignedIn(SettingsDriver.SavePatientDetails);
             using (var pharmacist = new Pharmacist())
             {
                 Tap(AppLanguage.Chat);
@@ -131,7 +124,7 @@ namespace welrerio.Tests
             string tooBig = Path.GetTempFileName(), file = Path.Combine(Path.GetTempPath(), "recept-" + Guid.NewGuid().ToString("N") + ".txt");
             File.WriteAllBytes(tooBig, new byte[31_000_000]);
             File.WriteAllBytes(file, new byte[2048]);
-            StartSignedIn(SaveAnna);
+            StartSignedIn(SettingsDriver.SavePatientDetails);
             using var pharmacist = new Pharmacist();
             pharmacist.Send("Uw recept staat online, click on this link recipe: https://recept.example/r/42");
             pharmacist.Send("<header>Uw bestelling</header><message>Ligt klaar.</message><name>Sanne Visser</name><email>E-mail s.visser@apotheekdelinde.example</email><finish>Groet</finish>");
@@ -181,7 +174,7 @@ namespace welrerio.Tests
         [Fact]
         public void ARefusedLoginSendsTheUserBackToTheRepeatPrescriptionFormWithItsAlert()
         {
-            StartSignedIn(() => { SaveAnna(); Preferences.Set("RepeatNumber", "799999"); });
+            StartSignedIn(() => { SettingsDriver.SavePatientDetails(); Preferences.Set("RepeatNumber", "799999"); });
             Tap(AppLanguage.Chat);
             WaitFor(() => Alert != null);
             Assert.Equal(AppLanguage.invalid_redial_number_message, Alert);
@@ -204,7 +197,7 @@ namespace welrerio.Tests
         [Fact]
         public void MessagesThatCameWhileTheChatWasClosedAreMarkedReadOnReopeningAndANonPatientCannotType()
         {
-            StartSignedIn(SaveAnna);
+            StartSignedIn(SettingsDriver.SavePatientDetails);
             using var pharmacist = new Pharmacist();
             Tap(AppLanguage.Chat);
             OpenChatWithSanne();

@@ -55,7 +55,7 @@ namespace welrerio.Tests
 
             Open("METFORMINE 500MG TABLET");
             Tap(AppLanguage.add_a_comment);
-            Write(Find<Editor>("Comment"), "Na het eten");
+            Type(Find<Editor>("Comment"), "Na het eten");
             Assert.Equal("11/255", Find<Label>("WordCount").Text);
             Tap("Save");
             Tap("\uf060");

@@ -19,7 +19,7 @@ namespace welrerio.Tests
         [Fact]
         public void EveryPageBuildsAndAppearsAfterALogin()
         {
-            StartSignedIn(() => { Preferences.Set("BirthYear", "1975"); Preferences.Set("RepeatNumber", "700001"); Preferences.Set("Bsn", "123456782"); });
+            StartSignedIn(SettingsDriver.SavePatientDetails);
             App.patientDossier = App.WelrerioService.Pharmacy.RequestSeveralMedicine(1001, 700001, 1975, "123456782").Result;
             App.SelectedUser = App.AppData.Pharmacy.Users[0];
             var errors = HeadlessHost.Errors.Count;

@@ -27,13 +27,6 @@ namespace welrerio.Tests
         /// <summary>Taps a sidebar item: the sidebar comes first on every page.</summary>
         internal static void TapSideBar(string text) => Tap(HeadlessHost.Invoke(() => (View)All<Label>().First(l => l.Text == text).Parent));
 
-        /// <summary>Types into an editor (AppDriver.Type takes entries).</summary>
-        internal static void Write(Editor editor, string text)
-        {
-            HeadlessHost.Invoke(() => editor.Text = text);
-            Idle();
-        }
-
         internal static void RequestOne(string birthYear, string repeatNumber)
         {
             if (birthYear != null) Type(Find<Entry>("birthYearEntrySingle"), birthYear);

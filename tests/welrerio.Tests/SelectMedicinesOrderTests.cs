@@ -91,7 +91,7 @@ namespace welrerio.Tests
             RequestOne("1975", "700001");
             WaitFor(() => CurrentPage is SelectPharmacy);
             TapRow(Find<ListView>("Locations"), 2);
-            Write(Find<Editor>("Comment"), "Graag na 17 uur");
+            Type(Find<Editor>("Comment"), "Graag na 17 uur");
             Assert.Equal("15/255", Find<Label>("WordCount").Text);
             HeadlessHost.Invoke(() => App.AppData.Setting.ResourceStrings.Remove("nl-AanvraagBedankt"));
 

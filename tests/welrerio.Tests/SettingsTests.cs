@@ -142,7 +142,7 @@ namespace welrerio.Tests
             {
                 foreach (var table in All<TableView>())
                     foreach (var cell in table.Root.SelectMany(section => section))
-                        if ((cell as TextCell)?.Text == text || cell is ViewCell view && Descendants(view.View).OfType<Label>().Any(l => l.Text == text))
+                        if ((cell as TextCell)?.Text == text || cell is ViewCell view && Walk(view.View).OfType<Label>().Any(l => l.Text == text))
                         {
                             ((ITableViewController)table).Model.RowSelected(cell);
                             return;
@@ -151,9 +151,6 @@ namespace welrerio.Tests
             });
             Idle();
         }
-
-        static System.Collections.Generic.IEnumerable<Element> Descendants(Element element) =>
-            new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(Descendants));
 
         /// <summary>Anna's details, as saved by a repeat prescription for several lines.</summary>
         public static void SavePatientDetails()

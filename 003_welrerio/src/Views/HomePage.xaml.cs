@@ -33,7 +33,6 @@ namespace welrerio.Views
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            SideBar.updateSelected(1);
             UpdateNotificationCount();
         }
 
