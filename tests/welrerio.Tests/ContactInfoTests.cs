@@ -48,7 +48,7 @@ namespace welrerio.Tests
             Answer();
             Type(Find<Entry>("ByName"), "de Vries");
             Tap(AppLanguage.to_check);
-            WaitFor(() => Find<Picker>("Practitioner").IsVisible);
+            WaitFor(() => Find<StackLayout>("MoreInformation").IsVisible);
             var pickers = new[] { "Practitioner", "Day", "TimeSlot" }.Select(Find<Picker>).ToList();
             Assert.Equal(new[] { "Sanne Visser", "Pieter de Groot" }, pickers[0].Items);
             var renderer = HeadlessHost.Invoke(() => Platform.GetRenderer(pickers[0]));
