@@ -35,7 +35,11 @@ namespace Xamarin.Forms.Platform.Android
             OnElementChanged(new ElementChangedEventArgs<TView>(old, Element));
         }
 
-        protected virtual void OnElementChanged(ElementChangedEventArgs<TView> e) { }
+        /// <summary>Makes the native control when the first element comes.</summary>
+        protected virtual void OnElementChanged(ElementChangedEventArgs<TView> e)
+        {
+            if (e.NewElement != null && Control == null) SetNativeControl(CreateNativeControl());
+        }
         protected virtual TNativeView CreateNativeControl() => null;
         protected void SetNativeControl(TNativeView control) => Control = control;
     }
@@ -44,21 +48,11 @@ namespace Xamarin.Forms.Platform.Android
     {
         public EntryRenderer(Context context) : base(context) { }
         protected override EditText CreateNativeControl() => new EditText(Context);
-        protected override void OnElementChanged(ElementChangedEventArgs<Entry> e)
-        {
-            base.OnElementChanged(e);
-            if (e.NewElement != null && Control == null) SetNativeControl(CreateNativeControl());
-        }
     }
 
     public class PickerRenderer : ViewRenderer<Picker, EditText>
     {
         public PickerRenderer(Context context) : base(context) { }
         protected override EditText CreateNativeControl() => new EditText(Context);
-        protected override void OnElementChanged(ElementChangedEventArgs<Picker> e)
-        {
-            base.OnElementChanged(e);
-            if (e.NewElement != null && Control == null) SetNativeControl(CreateNativeControl());
-        }
     }
 }
