@@ -40,9 +40,11 @@ namespace welrerio.Tests
             await pharmacist.StartAsync();
             try
             {
+                // The chat tests may have left Pieter an unread message from another patient.
+                var unread = App.chatLogic.GetChatHistoryListCount(App.SelectedUser.Id, pharmacistToken);
                 await chat.SendMessage(null, "Is mijn recept klaar?");
                 Assert.Equal("Is mijn recept klaar?", (await pharmacistReceived.Task.WaitAsync(TimeSpan.FromSeconds(10))).Body);
-                Assert.Equal(1, App.chatLogic.GetChatHistoryListCount(App.SelectedUser.Id, pharmacistToken));
+                Assert.Equal(unread + 1, App.chatLogic.GetChatHistoryListCount(App.SelectedUser.Id, pharmacistToken));
 
                 var history = App.chatLogic.GetChatHistoryList(App.chatLogic.Token, App.HubSessionId);
                 Assert.Contains(history.items, i => i.body == "Is mijn recept klaar?");

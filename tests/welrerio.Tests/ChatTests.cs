@@ -17,6 +17,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
 using static welrerio.Tests.AppDriver;
+using static welrerio.Tests.RepeatPrescriptionTests;
 
 namespace welrerio.Tests
 {
@@ -25,7 +26,7 @@ namespace welrerio.Tests
     {
         static readonly Guid Anna = Guid.Parse("dfa399e3-e20e-4eb5-ae16-da62ff52fab7");
 
-        /// <summary>The pharmacist Sanne Visser, connected to the chat with Anna.</summary>
+        /// <summary>A pharmacy user, Sanne Visser unless named, connected to the chat with Anna.</summary>
         sealed class Pharmacist : IDisposable
         {
             readonly HubConnection hub;
@@ -33,10 +34,10 @@ namespace welrerio.Tests
             public readonly List<Msg> Received = new List<Msg>();
             public readonly List<Guid> Read = new List<Guid>();
 
-            public Pharmacist()
+            public Pharmacist(string id = "ce30ade0-f620-4e3b-86c0-57a776a3ba20", string name = "Sanne Visser (apotheker)")
             {
                 var token = new JwtBearerFactory(new JwtBearerOptions { SigningKey = "YOUR_SIGNING_KEY", Issuer = "YOUR_ISSUER", Audience = "YOUR_AUDIENCE", ExpireInMinutes = 10 })
-                    .GenerateAccessToken(new User { Id = Guid.Parse("ce30ade0-f620-4e3b-86c0-57a776a3ba20"), Name = "Sanne Visser (apotheker)" }, new SessionOptions { EndPoint = Anna });
+                    .GenerateAccessToken(new User { Id = Guid.Parse(id), Name = name }, new SessionOptions { EndPoint = Anna });
                 hub = new HubConnectionBuilder().WithUrl(Environment.GetEnvironmentVariable("WELRERIO_CHAT_HUB_URL"), o => o.AccessTokenProvider = () => Task.FromResult(token)).Build();
                 hub.On<string, object, object>("Start", (s, u, users) => session = s);
                 hub.On<object>("Receive", m => { lock (Received) Received.Add(JsonConvert.DeserializeObject<Msg>(m.ToString())); });
@@ -115,7 +116,21 @@ namespace welrerio.Tests
                 pharmacist.Call("EndTyping");
                 WaitFor(() => !Texts().Contains("Typing...") && Texts().Contains("Online"));
             }
-            WaitFor(() => Texts().Contains("Sanne Visser (apotheker) has left the chat"));
+            WaitFor(() => Texts().Contains("Sanne Visser (apotheker) has left the chat") && Texts().Contains("Offline"));
+
+            // Another pharmacy user gets a chat of their own, whose online state follows them live.
+            HeadlessHost.Invoke(() => Xamarin.Forms.Application.Current.MainPage.SendBackButtonPressed());
+            Idle();
+            Tap(AppLanguage.chat_with_pharmacy);
+            HeadlessHost.Invoke(() => Find<Picker>("PharmacyUsers").SelectedIndex = 1);
+            Tap("Start");
+            WaitFor(() => CurrentPage is Views.MainChatPage && Texts().Contains("Offline"));
+            using var assistant = new Pharmacist("63d5c431-ed88-4c09-9226-0210ad9efdae", "Pieter de Groot (assistent)");
+            WaitFor(() => Texts().Contains("Online"));
+            Type(All<Entry>().Single(), "Is de apotheker er morgen?");
+            Tap(Find<StackLayout>("EntryStack"));
+            WaitFor(() => assistant.Received.Any(m => m.Body == "Is de apotheker er morgen?"));
+            Assert.DoesNotContain("Morgen na tien uur.", Texts());
         }
 
         [Fact]
@@ -184,6 +199,10 @@ namespace welrerio.Tests
             Assert.Null(Alert);
             Assert.IsType<Views.RepeatPrescription>(CurrentPage);
             Assert.Equal(new[] { false, false, true }, new[] { "RepeatNumber", "Bsn", "BirthYear" }.Select(Preferences.ContainsKey));
+            RequestSeveral("1975", "700001", "123456782");
+            WaitFor(() => CurrentPage is Views.Chat);
+            TapSideBar(AppLanguage.VCMenuMenuRepeatPrescription);
+            WaitFor(() => CurrentPage is Views.SelectPharmacy);
 
             var errors = HeadlessHost.Errors.Count;
             StartSignedIn(() => Preferences.Remove("BirthYear"));
@@ -206,12 +225,17 @@ namespace welrerio.Tests
             var waiting = pharmacist.Send("Uw herhaalrecept ligt klaar.");
             Thread.Sleep(500);
             Assert.DoesNotContain(waiting.Id, pharmacist.Read);
+            TapSideBar(AppLanguage.home);
+            WaitFor(() => Find<Frame>("ChatIcon").IsVisible && Find<Label>("ChatCount").Text == "1");
 
             HeadlessHost.Invoke(() => App.AppData.ApotheekPatient = false);
+            Tap(AppLanguage.Chat);
             OpenChatWithSanne();
             WaitFor(() => pharmacist.Read.Contains(waiting.Id));
             Assert.Contains("Uitgeschakeld", Texts());
             Assert.Empty(All<Entry>());
+            TapSideBar(AppLanguage.home);
+            WaitFor(() => CurrentPage is Views.HomePage && Find<Label>("ChatCount").Text == "0" && !Find<Frame>("ChatIcon").IsVisible);
         }
     }
 }

@@ -26,7 +26,7 @@ namespace welrerio.Tests
         }
 
         /// <summary>Taps the arrow of the line's row.</summary>
-        static void Open(string medicine)
+        internal static void Open(string medicine)
         {
             WaitFor(() => CurrentPage is SelectPharmacy && All<StackLayout>().Any(s => (s.GestureRecognizers.FirstOrDefault() as TapGestureRecognizer)?.CommandParameter is MedicineLineModel m && m.MedicineName == medicine));
             Tap(HeadlessHost.Invoke(() => All<StackLayout>().First(s => (s.GestureRecognizers.FirstOrDefault() as TapGestureRecognizer)?.CommandParameter is MedicineLineModel m && m.MedicineName == medicine)));

@@ -105,6 +105,7 @@ namespace welrerio.Tests
             RequestOne(null, "700002");
             WaitFor(() => CurrentPage is SelectPharmacy);
             Assert.True(HeadlessHost.Invoke(() => ((IList<LocationModel>)Find<ListView>("Locations").ItemsSource)[2].IsSelected));
+            Assert.Equal("Bezorgen", HeadlessHost.Invoke(() => ((ViewModels.SelectPharmacyViewModel)CurrentPage.BindingContext).SelectedPharmacyName));
             Assert.Equal("", Find<Editor>("Comment").Text);
         }
 
@@ -126,6 +127,14 @@ namespace welrerio.Tests
             Answer();
             Assert.IsType<SelectPharmacy>(CurrentPage);
             Assert.False(Preferences.ContainsKey("BirthYear"));
+
+            // Without the birth year a stop is refused, and the reload leads back to the form.
+            var errors = HeadlessHost.Errors.Count;
+            MedicineInformationTests.Open("LISINOPRIL 10MG TABLET");
+            Tap(Find<Button>("StopMedicationButton"));
+            WaitFor(() => CurrentPage is RepeatPrescription && Alert == AppLanguage.credentials_alert);
+            Answer();
+            Assert.Equal(errors, HeadlessHost.Errors.Count);
         }
     }
 }

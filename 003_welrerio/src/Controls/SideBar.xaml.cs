@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using welrerio.Views;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -53,6 +54,7 @@ namespace welrerio.Controls
 
         void RepeatPrescriptionTapped(object sender, EventArgs e)
         {
+            Preferences.Remove("IsChatClicked");
             var main = Application.Current.MainPage;
             var page = new RepeatPrescription();
             // With saved details the page has already moved on to the pharmacy selection.

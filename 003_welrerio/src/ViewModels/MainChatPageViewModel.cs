@@ -670,6 +670,8 @@ namespace welrerio.ViewModels
 
         private void UserOffline(string sessionId, string userId, object user)
         {
+            if (userId == App.SelectedUser?.Id.ToString())
+                IsOnline = false;
         }
 
         private void UserEnter(string sessionId, string userId, object user)
@@ -751,7 +753,8 @@ namespace welrerio.ViewModels
 
         private void StatusUpdate(bool IsOnline, Guid userId, TelveDor.Chat.Model.User user)
         {
-            Console.Write("Hello World");
+            if (userId == App.SelectedUser?.Id)
+                this.IsOnline = IsOnline;
         }
 
         /// <summary>

@@ -144,17 +144,6 @@ namespace welrerio.ViewModels
             }
 
 
-            if(App.AppData.Pharmacy.Locations != null)
-            {
-                // Falls back to the first location when the saved index is past the end; an empty
-                // location list would throw here.
-                if(PickupLocationsList.Count > SelectedIndex)
-                    SelectedPharmacyName = PickupLocationsList[SelectedIndex].Name;
-                else
-                    SelectedPharmacyName = PickupLocationsList[0].Name;
-            }
-            
-
             // The delivery choice is always appended last, so the last index means delivery in
             // getOrderMode and the order methods.
             if (App.AppData.Pharmacy.DeliveryPossible)
@@ -164,6 +153,16 @@ namespace welrerio.ViewModels
                 location.Address = "";
                 PickupLocationsList.Add(new LocationModel(location, false, false));
                 LocationStackHeight += 60;
+            }
+
+            if(App.AppData.Pharmacy.Locations != null)
+            {
+                // Falls back to the first location when the saved index is past the end; an empty
+                // location list would throw here.
+                if(PickupLocationsList.Count > SelectedIndex)
+                    SelectedPharmacyName = PickupLocationsList[SelectedIndex].Name;
+                else
+                    SelectedPharmacyName = PickupLocationsList[0].Name;
             }
 
             // Overwrites the += 60 above; the final height is 55 per row including the delivery

@@ -111,6 +111,8 @@ namespace welrerio.Views
                 // straight on again; BirthYear is kept.
                 Preferences.Remove("RepeatNumber");
                 Preferences.Remove("Bsn");
+                // After the details are entered the form opens the chat, not the pharmacy selection.
+                Preferences.Set("IsChatClicked", "true");
                 var nav = new Xamarin.Forms.NavigationPage(new RepeatPrescription());
                 App.Current.MainPage = nav;
 

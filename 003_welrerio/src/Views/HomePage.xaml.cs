@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 
 using welrerio.Resources;
 using Newtonsoft.Json;
@@ -38,12 +39,18 @@ namespace welrerio.Views
 
         /// <summary>
         /// Unread messages on the sidebar and the badge; also called when the messages preloaded at sign-in are in.
+        /// Once a chat token can be made, the chat tile shows the patient's unread chat messages.
         /// </summary>
-        public void UpdateNotificationCount()
+        public async void UpdateNotificationCount()
         {
             SideBar.UpdateNotificationCount();
             NumberOfNotifications.Text = SideBar.NotificationCount.ToString();
             NotificationIcon.IsVisible = SideBar.NotificationCount > 0;
+            if (App.patientDossier == null || App.chatLogic.Token == null)
+                return;
+            var unread = await Task.Run(() => App.chatLogic.GetChatHistoryListCount(App.patientDossier.GuidId, App.chatLogic.Token));
+            ChatCount.Text = unread.ToString();
+            ChatIcon.IsVisible = unread > 0;
         }
 
         void GoToSettingsPage(object sender, EventArgs e)
@@ -63,6 +70,7 @@ namespace welrerio.Views
         /// <param name="e"></param>
         async void RepeatPrescription(object sender, EventArgs e)
         {
+            Preferences.Remove("IsChatClicked");
             // Pushes onto the current navigation stack, so back returns to this dashboard.
             await Navigation.PushAsync(new RepeatPrescription());
         }

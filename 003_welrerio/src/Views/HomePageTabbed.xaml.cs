@@ -69,6 +69,7 @@ namespace welrerio.Views
 
         private async void RepeatPrescription(object sender, System.EventArgs e)
         {
+            Xamarin.Essentials.Preferences.Remove("IsChatClicked");
             await Navigation.PushAsync(new RepeatPrescription(), false);
         }
 

@@ -38,6 +38,7 @@ namespace welrerio.Views
                 Indicator.IsRunning = false;
                 if (response != null && response.Status == BsnLoginCmdResultStatus.Succesvol)
                 {
+                    Preferences.Remove("IsChatClicked");
                     App.patientDossier = response;
                     App.PatientNumberMemory = response.PatientNumber;
                     // With exactly one user that user is selected and their chat opened directly;

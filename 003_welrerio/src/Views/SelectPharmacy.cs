@@ -232,9 +232,8 @@ namespace welrerio.Views
                     await Application.Current.MainPage.DisplayAlert("", AppLanguage.credentials_alert, AppLanguage.okay);
                 }
             }
-            // This runs after both branches, so it needs BirthYear to still be stored at this
-            // point.
-            App.birthYear = int.Parse(Preferences.Get("BirthYear", null));
+            // Runs after both branches; a birth year removed by a refused order reads as 0.
+            App.birthYear = int.Parse(Preferences.Get("BirthYear", "0"));
         }
 
         void PharmacyTapped(object sender, EventArgs e)

@@ -35,6 +35,7 @@ namespace welrerio.Views.Popups
             APIServices.Models.Users user = App.AppData.Pharmacy.Users[selectedIndex];
 
             App.SelectedUser = user;
+            App.CheckHubConnection();
 
             App.PharmacyName = user.Name;
 
