@@ -114,7 +114,7 @@ namespace welrerio.Droid
                 NotificationManager notificationManager = (NotificationManager)Android.App.Application.Context.GetSystemService("notification");
                 // A fresh id per call means each notification usually posts separately instead of
                 // replacing the previous one.
-                int ramNumber = new System.Random(System.Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(System.Guid.NewGuid().ToString(), @"\d+").Value)).Next(0, 999999999); var intent = new Intent(Android.App.Application.Context, typeof(MainActivity));
+                int ramNumber = new System.Random(System.Guid.NewGuid().GetHashCode()).Next(0, 999999999); var intent = new Intent(Android.App.Application.Context, typeof(MainActivity));
                 // ClearTop and SingleTop send the tap to the existing MainActivity rather than a
                 // new instance.
                 intent.AddFlags(ActivityFlags.ClearTop | ActivityFlags.SingleTop);
@@ -123,11 +123,11 @@ namespace welrerio.Droid
                 // When targeting API 31+, a PendingIntent must declare its mutability.
                 if ((int)Build.VERSION.SdkInt >= 31)
                 {
-                    // Request code 0 with UpdateCurrent shares one PendingIntent, so every open
-                    // notification carries the latest Action extra.
-                    pendingIntent = PendingIntent.GetActivity(Android.App.Application.Context, 0, intent, PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable);
+                    // The notification's id is the request code, so each notification keeps its own
+                    // PendingIntent and Action extra.
+                    pendingIntent = PendingIntent.GetActivity(Android.App.Application.Context, ramNumber, intent, PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable);
                 }
-                else { pendingIntent = PendingIntent.GetActivity(Android.App.Application.Context, 0, intent, PendingIntentFlags.UpdateCurrent); }
+                else { pendingIntent = PendingIntent.GetActivity(Android.App.Application.Context, ramNumber, intent, PendingIntentFlags.UpdateCurrent); }
                 AndroidX.Core.App.NotificationCompat.Builder builder = new AndroidX.Core.App.NotificationCompat.Builder(Android.App.Application.Context, "10000").SetContentTitle(title)
                  .SetSmallIcon(Resource.Drawable.appicon)
                  .SetContentText(body).SetAutoCancel(true).SetContentIntent(pendingIntent);

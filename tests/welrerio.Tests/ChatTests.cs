@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using File = System.IO.File;
 using System.Linq;
@@ -106,10 +107,18 @@ namespace welrerio.Tests
                     ((IVisualElementController)list).IsPlatformEnabled = true; // as its Android renderer does
                     list.ScrollToRequested += (s, e) => scrolledTo = ((ITemplatedItemsListScrollToRequestedEventArgs)e).Item;
                 });
+                CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("en-US"); // a 12-hour clock
                 var answer = pharmacist.Send("Morgen na tien uur.");
                 WaitFor(() => Texts().Contains("Morgen na tien uur."));
+                CultureInfo.DefaultThreadCurrentCulture = null;
                 Assert.Equal("Morgen na tien uur.", (scrolledTo as MessageModel)?.Message);
+                Assert.Equal(DateTime.Parse(answer.TimeStamp).ToLocalTime().ToString("hh:mm tt ", CultureInfo.InvariantCulture), Rows.Last().TimeStamp);
                 WaitFor(() => pharmacist.Read.Contains(answer.Id));
+
+                // Coach and link messages that arrive live get their own rows, as in the history.
+                pharmacist.Send("<header>Herinnering</header><message>Denk aan uw afspraak.</message>");
+                pharmacist.Send("Uw recept staat online, click on this link recipe: https://recept.example/r/7");
+                WaitFor(() => Rows.Any(m => m.IsApotheekCoach && m.Header == "Herinnering") && Rows.Any(m => m.IsLink && m.Message.EndsWith("r/7")));
 
                 pharmacist.Call("Typing");
                 WaitFor(() => Texts().Contains("Typing..."));
@@ -211,6 +220,16 @@ namespace welrerio.Tests
             Assert.Equal(AppLanguage.credentials_alert, Alert);
             Answer();
             Assert.Equal(errors, HeadlessHost.Errors.Count);
+
+            // A request that fails is told as such, and the saved details stay.
+            StartSignedIn(SettingsDriver.SavePatientDetails);
+            HeadlessHost.Invoke(() => ((APIServices.WebServices.WelrerioService)App.WelrerioService).BaseUri = new Uri("http://127.0.0.1:1/"));
+            Tap(AppLanguage.Chat);
+            WaitFor(() => Alert != null);
+            Assert.Equal(AppLanguage.unexpected_error, Alert);
+            Answer();
+            Assert.IsType<Views.Chat>(CurrentPage);
+            Assert.True(Preferences.ContainsKey("RepeatNumber") && Preferences.ContainsKey("Bsn"));
         }
 
         [Fact]

@@ -46,6 +46,11 @@ namespace welrerio.Tests
             WaitFor(() => Alert != null);
             Assert.Equal(AppLanguage.credentials_alert, Alert);
             Answer();
+            Type(Find<Entry>("YearOfBirth"), "19x5");
+            Tap(AppLanguage.to_check);
+            Assert.Equal(AppLanguage.credentials_alert, Alert);
+            Answer();
+            Type(Find<Entry>("YearOfBirth"), "1975");
             Type(Find<Entry>("ByName"), "de Vries");
             Tap(AppLanguage.to_check);
             WaitFor(() => Find<StackLayout>("MoreInformation").IsVisible);
@@ -63,6 +68,17 @@ namespace welrerio.Tests
                 Idle();
             }
             Assert.Equal("09:00", pickers[2].SelectedItem);
+            // Another practitioner drops the time picked for the first one.
+            HeadlessHost.Invoke(() => pickers[0].SelectedIndex = 1);
+            Idle();
+            Tap(AppLanguage.to_check);
+            Assert.Equal(AppLanguage.please_select_your_slot, Alert);
+            Answer();
+            foreach (var picker in pickers.Skip(1))
+            {
+                HeadlessHost.Invoke(() => picker.SelectedIndex = 0);
+                Idle();
+            }
             Tap(AppLanguage.to_check);
             WaitFor(() => Alert != null);
             Assert.Equal(AppLanguage.appointment_saved_alert, Alert);

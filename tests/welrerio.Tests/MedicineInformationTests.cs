@@ -78,6 +78,7 @@ namespace welrerio.Tests
             WaitFor(() => Alert != null);
             Assert.Equal("Geen video beschikbaar voor HPK-code 1890794.", Alert);
             Answer();
+            Assert.False(Find<VisualElement>("IndicatorSL").IsVisible);
 
             var alerts = new List<string>();
             Action<object> opened = dialog => alerts.Add((dialog as AlertArguments)?.Message);
@@ -90,6 +91,7 @@ namespace welrerio.Tests
                 WaitFor(() => alerts.Contains(AppLanguage.unexpected_error));
             }
             finally { WebServiceConfig.VideoUrl = address; HeadlessHost.DialogOpened -= opened; }
+            Assert.Equal(new[] { AppLanguage.unexpected_error }, alerts);
             Assert.IsType<MedicineInformation>(CurrentPage);
         }
     }

@@ -39,6 +39,12 @@ namespace welrerio.Tests
             Assert.Equal(unread, SignIn());
             Tap("Notifications");
             Assert.False(UnreadDot(title));
+
+            // A later push does not change where the earlier notification leads.
+            var earlier = new RemoteMessage("Afspraak " + title, "Morgen om 10:00.");
+            FirebaseMessagingService.Deliver(earlier);
+            FirebaseMessagingService.Deliver(new RemoteMessage("Herinnering " + title, "Vergeet uw medicijnen niet."));
+            Assert.Equal(earlier.MessageId, Headless.NotificationManager.Posted.Single(n => n.Notification.Title == "Afspraak " + title).Notification.ContentIntent.Intent.GetStringExtra("Action"));
         }
 
         [Fact]

@@ -80,6 +80,12 @@ namespace welrerio.Tests
             RequestOne("1975", "");
             Assert.Equal(AppLanguage.AlertViewInvalidPrescriptionNumberMessage, Alert);
             Answer();
+            RequestOne("1975", "7000o1");
+            Assert.Equal(AppLanguage.AlertViewInvalidPrescriptionNumberMessage, Alert);
+            Answer();
+            RequestOne("19x5", "700001");
+            Assert.Equal(AppLanguage.AlertViewInvalidBirthYearMessage, Alert);
+            Answer();
             RequestOne("1975", "799999");
             WaitFor(() => Alert != null);
             Assert.Equal(AppLanguage.invalid_redial_number_message, Alert);
@@ -98,6 +104,12 @@ namespace welrerio.Tests
             OpenForm();
             RequestSeveral("1975", "700001", "");
             Assert.Equal(AppLanguage.AlertViewInvalidBSNMessage, Alert);
+            Answer();
+            RequestSeveral("1975", "700001", "12345678a");
+            Assert.Equal(AppLanguage.AlertViewInvalidBSNMessage, Alert);
+            Answer();
+            RequestSeveral("19x5", "700001", "123456782");
+            Assert.Equal(AppLanguage.AlertViewInvalidBirthYearMessage, Alert);
             Answer();
             RequestSeveral("1975", "700001", "999999999");
             WaitFor(() => Alert != null);

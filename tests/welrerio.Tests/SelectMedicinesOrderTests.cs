@@ -118,8 +118,15 @@ namespace welrerio.Tests
             PlaceOrder(typeof(OrderConfirmation));
             Assert.Equal("METFORMINE 500MG TABLET (herhaalnummer 700003) is al aangevraagd op 30-05-2025.\n\n", Alert);
             Answer();
+            // An order that gets no answer is told as an unexpected error.
+            HeadlessHost.Invoke(() => ((APIServices.WebServices.WelrerioService)App.WelrerioService).BaseUri = new Uri("http://127.0.0.1:1/"));
+            PlaceOrder(typeof(OrderConfirmation));
+            Assert.Equal(AppLanguage.unexpected_error + "\n\n", Alert);
+            Answer();
 
+            // A pickup row saved past the current list falls back to the first location.
             OpenForm();
+            Preferences.Set("SelectedPickupLocation", "9");
             RequestSeveral("1960", "800001", "111222333");
             WaitFor(() => CurrentPage is SelectPharmacy && Texts().Contains("LISINOPRIL 10MG TABLET"));
             PlaceOrder(typeof(OrderConfirmation));

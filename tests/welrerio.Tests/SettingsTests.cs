@@ -106,6 +106,7 @@ namespace welrerio.Tests
             Tap(AppLanguage.VCMenuMenuSettings);
             TapCell(AppLanguage.VCSettingsMenuMobile);
             Assert.Contains("+31612345678", Texts());
+            Assert.True(Find<ColumnDefinition>("MainColumn").Width.IsStar); // a phone's sidebar takes a share, not the rest
             Tap(AppLanguage.VCMobileDetach);
             WaitFor(() => Alert != null);
             Assert.Equal(AppLanguage.AlertViewNumberDetachedOkMessage, Alert);

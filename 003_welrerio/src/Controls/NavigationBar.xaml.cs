@@ -17,6 +17,8 @@ namespace welrerio.Controls
         {
             var myControl = (NavigationBar)Sender;
             myControl.Notifications.IsVisible = !(bool)newValue;
+            if (myControl.HideBackButton && myControl.HideNotificationButton)
+                myControl.TitleText.HorizontalOptions = LayoutOptions.Center;
         });
 
         public bool HideNotificationButton
@@ -30,6 +32,8 @@ namespace welrerio.Controls
         {
             var myControl = (NavigationBar)Sender;
             myControl.Back.IsVisible = !(bool)newValue;
+            if (myControl.HideBackButton && myControl.HideNotificationButton)
+                myControl.TitleText.HorizontalOptions = LayoutOptions.Center;
         });
 
         public bool HideBackButton
@@ -70,8 +74,7 @@ namespace welrerio.Controls
         public NavigationBar()
         {
             InitializeComponent();
-            // This reads the properties right after InitializeComponent, so it sees their
-            // defaults; values a page sets afterwards do not re-run this check.
+            // The same check runs again when a page sets either hide property.
             if (HideBackButton && HideNotificationButton)
                 TitleText.HorizontalOptions = LayoutOptions.Center;
         }

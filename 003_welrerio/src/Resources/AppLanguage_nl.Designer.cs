@@ -14,7 +14,8 @@ namespace welrerio.Resources {
     internal class AppLanguage_nl {
         private static global::System.Resources.ResourceManager resourceMan;
         
-        private static global::System.Globalization.CultureInfo resourceCulture;
+        // The Dutch texts are the "nl" culture of AppLanguage's resources.
+        private static global::System.Globalization.CultureInfo resourceCulture = new global::System.Globalization.CultureInfo("nl");
         
         [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
         internal AppLanguage_nl() {
@@ -27,7 +28,7 @@ namespace welrerio.Resources {
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.Equals(null, resourceMan)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("welrerio.Resources.AppLanguage.nl", typeof(AppLanguage_nl).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("welrerio.Resources.AppLanguage", typeof(AppLanguage_nl).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;

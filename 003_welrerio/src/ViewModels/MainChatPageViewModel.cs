@@ -237,9 +237,9 @@ namespace welrerio.ViewModels
             MessagesList = new ObservableCollection<MessageModel>();
             try
             {
-                // Static event: each new view model adds another handler, and every one reloads
-                // history when a session starts.
-                ChatService.SessionStarted += () => {
+                // Static event: the newest view model replaces the handler of the one before, so
+                // only the open chat reloads history when a session starts.
+                ChatService.SessionStarted = () => {
                     MessagesList = new ObservableCollection<MessageModel>();
                     List<Guid> ids = new List<Guid>();
                     IsFetching = true;
@@ -642,8 +642,7 @@ namespace welrerio.ViewModels
                 if (idCount < ids.Length && message.ID == ids[idCount])
                 {
                     idCount++;
-                    // A copy is made with IsRead set; coach fields such as Header, Email and
-                    // IsApotheekCoach are not copied and are dropped.
+                    // A copy is made with IsRead set; the coach fields come along.
                     UpdatedMessageList.Add(new MessageModel()
                     {
                         Message = message.Message,
@@ -656,7 +655,12 @@ namespace welrerio.ViewModels
                         FileName = message.FileName,
                         FileLink = message.FileLink,
                         UserName = message.UserName,
-                        TimeStamp = message.TimeStamp
+                        TimeStamp = message.TimeStamp,
+                        IsApotheekCoach = message.IsApotheekCoach,
+                        Header = message.Header,
+                        Name = message.Name,
+                        Email = message.Email,
+                        Finish = message.Finish
 
                     });
                 }
@@ -690,8 +694,8 @@ namespace welrerio.ViewModels
         }
 
         /// <summary>
-        /// Live messages are only classed as file or text; link and coach bodies arrive as text.
-        /// The server timestamp is converted to local time before display.
+        /// Live messages are classed as history is: coach, link, file or text. The server
+        /// timestamp is converted to local time before display.
         /// </summary>
         private void GetMessage(object userName)
         {
@@ -700,8 +704,10 @@ namespace welrerio.ViewModels
             bool isHTML;
 
             isHTML = tagRegex.IsMatch(storedData.Body);
+            bool IsLink = storedData.Body.Contains("click on this link");
+            bool isApotheekCoach = storedData.Body.Contains("<header>");
 
-            if (isHTML)
+            if (isHTML && !isApotheekCoach && !IsLink)
             {
                 Msg msgg = new Msg()
                 {
@@ -722,7 +728,7 @@ namespace welrerio.ViewModels
                 Msg msgg = new Msg()
                 {
                     Id = storedData.Id,
-                    MessageType = TelveDor.Chat.Model.MessageType.String,
+                    MessageType = isApotheekCoach ? TelveDor.Chat.Model.MessageType.ApotheekCoach : IsLink ? TelveDor.Chat.Model.MessageType.Link : TelveDor.Chat.Model.MessageType.String,
                     Body = storedData.Body,
                     IsRead = storedData.IsRead
                 };
@@ -758,8 +764,8 @@ namespace welrerio.ViewModels
         }
 
         /// <summary>
-        /// Assumes TimeStamp is "date time" split by whitespace in the current culture, with hours
-        /// in 24-hour form. Example: "14:05:00" becomes "02:05 PM ".
+        /// TimeStamp is "date time" in the current culture; the date leads, and the time is shown
+        /// on a 12-hour clock. Example: "14:05:00" becomes "02:05 PM ", noon "12:00 PM ".
         /// </summary>
         private void AddMessage(Msg msg, bool isOwner)
         {
@@ -769,28 +775,8 @@ namespace welrerio.ViewModels
             // The date is left out of the label only when its text equals today's date in the same
             // format.
             var checkTodayDate = datee[0] == System.DateTime.Today.ToString().Split()[0];
-            var time = datee[1].Split(':');
-            var lmao = "";
-            // Hour 12 is not over 12, so it takes the AM branch and 12:30 shows as AM. Hours 13 to
-            // 21 get a leading zero, and 22 and 23 give 10 and 11.
-            if (Int32.Parse(time[0]) > 12)
-            {
-                var toCalculate = Int32.Parse(time[0]) % 12;
-                if (toCalculate > 9)
-                {
-                    lmao = toCalculate.ToString() + ":" + time[1].ToString() + " PM ";
-                }
-                else
-                {
-                    lmao = "0" + toCalculate.ToString() + ":" + time[1].ToString() + " PM ";
-                }
-            }
-            else
-            {
-                // Keeps seconds, such as "09:15:00AM ", unlike the PM form, which shows only hours
-                // and minutes.
-                lmao = $"{datee[1]}" + "AM ";
-            }
+            // The time is read as a time, so a culture's own 12-hour form is not taken for 24-hour.
+            var lmao = DateTime.Parse(msg.TimeStamp).ToString("hh:mm tt ", System.Globalization.CultureInfo.InvariantCulture);
             if (msg.MessageType == TelveDor.Chat.Model.MessageType.File)
             {
                 updatedMessageList.Add(new MessageModel()

@@ -40,6 +40,8 @@ namespace welrerio.ViewModels
         public PharmacyCodeViewModel()
         {
             GetPharmacyCommand = new Command(async () => await getPharmacyFromCode(), () => !IsBusy);
+            // The button follows IsBusy, so a second tap cannot start a lookup while one runs.
+            PropertyChanged += (sender, e) => { if (e.PropertyName == nameof(IsBusy)) GetPharmacyCommand.ChangeCanExecute(); };
             _isCodeInvalid = false;
         }
         public async Task getPharmacyFromCode()
@@ -59,8 +61,9 @@ namespace welrerio.ViewModels
                 try
                 {
 
-                    // Make a call to the Web API here using the Pharmacy code 
-                    await Task.Factory.StartNew(async () =>
+                    // Make a call to the Web API here using the Pharmacy code; Task.Run waits for the
+                    // inner task, so its failure reaches the catch below.
+                    await Task.Run(async () =>
                     {
                         AppData response = await App.WelrerioService.Pharmacy.GetAppDataAsync(Int64.Parse(this.pharmacyCode), 0);
                         // Everything that touches IsBusy, App state and MainPage runs on the UI
@@ -105,6 +108,8 @@ namespace welrerio.ViewModels
                 }
                 catch (Exception)
                 {
+                    IsBusy = false;
+                    await Application.Current.MainPage.DisplayAlert("", AppLanguage.unexpected_error, AppLanguage.okay);
                 }
             }
             else

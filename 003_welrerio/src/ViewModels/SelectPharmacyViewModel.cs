@@ -419,6 +419,8 @@ namespace welrerio.ViewModels
         {
             if (!CrossConnectivity.Current.IsConnected)
             {
+                // No result, so an earlier order is not confirmed again.
+                App.ResultSingle = null;
                 await Application.Current.MainPage.DisplayAlert("", AppLanguage.no_internet_alert, AppLanguage.okay);
             }
             else
@@ -450,6 +452,8 @@ namespace welrerio.ViewModels
         {
             if (!CrossConnectivity.Current.IsConnected)
             {
+                // No result, so an earlier order is not confirmed again.
+                App.ResultSeveral = null;
                 await Application.Current.MainPage.DisplayAlert("", AppLanguage.no_internet_alert, AppLanguage.okay);
             }
             else
@@ -470,7 +474,7 @@ namespace welrerio.ViewModels
                                 pharmacyNumber = App.AppData.Pharmacy.RelationNumber,
                                 repeatNumber = item.RepeatNumber,
                                 birthYear = App.birthYear,
-                                locationNumber = _pickupLocations[SelectedIndex].LocationNumber,
+                                locationNumber = _pickupLocations[PickupLocationsList.Count > SelectedIndex ? SelectedIndex : 0].LocationNumber,
                                 deliver = isOnline,
                                 remarks = !String.IsNullOrEmpty(item.Remarks) ? item.Remarks : Xamarin.Essentials.Preferences.Get(item.MedicineName, "")
                             });

@@ -17,17 +17,17 @@ namespace welrerio.Views
             InitializeComponent();
             SideBar.updateSelected(5);
 
-            // Non-tablets get a fixed 120-unit main column; iPad gets fixed widths for both
-            // columns. Other tablets keep the 1.5* and 8.5* star widths from the XAML.
+            // Non-tablets give the main column 120 star parts to the sidebar's 1.5; iPad splits
+            // 77:23. Other tablets keep the 1.5* and 8.5* star widths from the XAML.
             if (Device.Idiom != TargetIdiom.Tablet)
             {
-                MainColumn.Width = new GridLength(120, GridUnitType.Absolute);
+                MainColumn.Width = new GridLength(120, GridUnitType.Star);
                 MainStackLayout.Margin = new Thickness(-7, 0, 0, 0);
             }
             else if (Device.Idiom == TargetIdiom.Tablet && Device.RuntimePlatform == Device.iOS)
             {
-                MainColumn.Width = new GridLength(77, GridUnitType.Absolute);
-                SidebarColumn.Width = new GridLength(23, GridUnitType.Absolute);
+                MainColumn.Width = new GridLength(77, GridUnitType.Star);
+                SidebarColumn.Width = new GridLength(23, GridUnitType.Star);
             }
 
             NavBar.HideNotificationButton = true;

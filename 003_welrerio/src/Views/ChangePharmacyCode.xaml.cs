@@ -22,17 +22,17 @@ namespace welrerio.Views
             Indicator.BackgroundColor = Color.FromRgba(0, 0, 0, 100);
             SideBar.updateSelected(5);
             
-            // Phones get a fixed 120-unit main column; iOS tablets fix both columns; other tablets
+            // Phones give the main column 120 star parts; iOS tablets split 77:23; other tablets
             // keep the 1.5:8.5 star split from the XAML.
             if (Device.Idiom != TargetIdiom.Tablet)
             {
-                MainColumn.Width = new GridLength(120, GridUnitType.Absolute);
+                MainColumn.Width = new GridLength(120, GridUnitType.Star);
                 MainStackLayout.Margin = new Thickness(-7, 0, 0, 0);
             }
             else if ((Device.Idiom == TargetIdiom.Tablet) && (Device.RuntimePlatform == "iOS"))
             {
-                MainColumn.Width = new GridLength(77, GridUnitType.Absolute);
-                SidebarColumn.Width = new GridLength(23, GridUnitType.Absolute);
+                MainColumn.Width = new GridLength(77, GridUnitType.Star);
+                SidebarColumn.Width = new GridLength(23, GridUnitType.Star);
             }
             NavBar.HideNotificationButton = true;
             NavBar.HideBackButton = false;

@@ -69,6 +69,8 @@ namespace welrerio.Views
         private async void getMedications()
         {
             PatientDossier response = null;
+            // Set once the request has gone out, so a null answer then means it failed.
+            bool sent = false;
 
             // The overlay is shown before the await and hidden afterwards whether the call
             // succeeded or threw.
@@ -85,6 +87,7 @@ namespace welrerio.Views
                         int.Parse(Preferences.Get("BirthYear", null)),
                         Preferences.Get("Bsn", null)
                    );
+                sent = true;
             }
             catch (Exception e)
             {
@@ -98,6 +101,11 @@ namespace welrerio.Views
                 App.patientDossier = response;
                 App.PatientNumberMemory = response.PatientNumber;
 
+            }
+            else if (sent && response == null)
+            {
+                // The request failed, which says nothing of the details: they are kept.
+                await App.Current.MainPage.DisplayAlert("", AppLanguage.unexpected_error, AppLanguage.okay);
             }
             else
             {

@@ -22,17 +22,17 @@ namespace welrerio.Views
 
             SideBar.updateSelected(5);
 
-            // Phones get a fixed 120-unit main column with the star-sized sidebar taking the rest;
-            // iOS tablets get fixed 77/23 widths; other tablets keep the XAML star ratio.
+            // Phones give the main column 120 star parts to the sidebar's 1.5; iOS tablets split
+            // 77:23; other tablets keep the XAML star ratio.
             if (Device.Idiom != TargetIdiom.Tablet)
             {
-                MainColumn.Width = new GridLength(120, GridUnitType.Absolute);
+                MainColumn.Width = new GridLength(120, GridUnitType.Star);
                 MainStackLayout.Margin = new Thickness(-7, 0, 0, 0);
             }
             else if (Device.Idiom == TargetIdiom.Tablet && Device.RuntimePlatform == Device.iOS)
             {
-                MainColumn.Width = new GridLength(77, GridUnitType.Absolute);
-                SidebarColumn.Width = new GridLength(23, GridUnitType.Absolute);
+                MainColumn.Width = new GridLength(77, GridUnitType.Star);
+                SidebarColumn.Width = new GridLength(23, GridUnitType.Star);
             }
 
 

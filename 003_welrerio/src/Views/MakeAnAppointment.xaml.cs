@@ -103,7 +103,8 @@ namespace welrerio.Views
 
         async void ToCheckButtonClicked(object sender, System.EventArgs e)
         {
-            if (YearOfBirth.Text != null && RedialNumber.Text != null && ByName.Text != null)
+            // Year and number must be numbers, so the parses below cannot throw.
+            if (int.TryParse(YearOfBirth.Text, out _) && long.TryParse(RedialNumber.Text, out _) && ByName.Text != null)
             {
                 // These values are stored before the connectivity check. The second button reads
                 // them later, so they stay set even if slot loading fails.
@@ -117,9 +118,6 @@ namespace welrerio.Views
                     return;
                 }
 
-                // long.Parse and int.Parse throw on non-numeric or overflowing text. The check
-                // above only rejects null, so empty or non-numeric entry text reaches these calls.
-                // An exception raised in an async void handler is not caught here.
                 GetSlotsModel data = await App.WelrerioService.Pharmacy.GetSlots(long.Parse(RedialNumber.Text), int.Parse(YearOfBirth.Text), long.Parse(App.PharmacyCode), ByName.Text);
 
 
@@ -185,11 +183,14 @@ namespace welrerio.Views
 
         /// <summary>
         /// Lists the days of the first doctor whose name equals the selection. If no name matches,
-        /// the day picker is still enabled with an empty list.
+        /// the day picker is still enabled with an empty list. The previous doctor's times and
+        /// chosen slot are cleared.
         /// </summary>
         void UpdateDayPicker()
         {
             List<String> list = new List<String>();
+            TimeSlot.ItemsSource = null;
+            slotId = null;
             foreach (DoctorsSlots doctor in SlotsInformation.DoctorsSlots)
             {
                 if (doctor.Name == practitioner)
@@ -215,6 +216,7 @@ namespace welrerio.Views
         {
             List<String> list = new List<String>();
             slotsIndexes = new List<String>();
+            slotId = null;
 
             foreach (DoctorsSlots doctor in SlotsInformation.DoctorsSlots)
             {
@@ -268,14 +270,13 @@ namespace welrerio.Views
                 return;
             }
             // The patient name, number and email come from the slots response and not from the
-            // entry fields. The year and repeat number are parsed again with int.Parse, which
-            // throws on values above int.MaxValue even though long.Parse accepted them earlier.
+            // entry fields. The year and repeat number are parsed again, as the first button did.
             bool success = await App.WelrerioService.Pharmacy.RequestAppointment(new AddAppointmentRequest()
             {
                 birthYear = int.Parse(yearOfBirth),
                 pharmacyNumber = int.Parse(App.PharmacyCode),
                 name = SlotsInformation.PatientName,
-                repeatNumber = int.Parse(redialNumber),
+                repeatNumber = long.Parse(redialNumber),
                 patientId = SlotsInformation.PatientNumber,
                 reason = "",
                 email = SlotsInformation.PatientEmail,

@@ -50,8 +50,9 @@ namespace welrerio.Views
             Message TappedMessage = (Message)Message;
             int index = App.MessageList.IndexOf(TappedMessage);
 
-            // Lowered on every tap, including taps on messages already read.
-            SideBar.NotificationCount--;
+            // Lowered only for a message that was still unread.
+            if (!TappedMessage.IsRead)
+                SideBar.NotificationCount--;
 
             // Push messages are stored locally, so the stored item is deleted and then saved again
             // after IsRead is set. The delete comes before the change to IsRead.

@@ -27,16 +27,16 @@ namespace welrerio.Views
 
             SideBar.updateSelected(5);
 
-            // Tablet and desktop idioms get fixed column widths; phones split by platform below.
+            // Tablet and desktop idioms widen the main column; phones split by platform below.
             if (Device.Idiom != TargetIdiom.Phone)
             {
-                MainColumn.Width = new GridLength(120, GridUnitType.Absolute);
+                MainColumn.Width = new GridLength(120, GridUnitType.Star);
                 MainStackLayout.Margin = new Thickness(-7, 0, 0, 0);
             }
             else if (Device.Idiom == TargetIdiom.Phone && Device.RuntimePlatform == Device.iOS)
             {
-                MainColumn.Width = new GridLength(77, GridUnitType.Absolute);
-                SidebarColumn.Width = new GridLength(23, GridUnitType.Absolute);
+                MainColumn.Width = new GridLength(77, GridUnitType.Star);
+                SidebarColumn.Width = new GridLength(23, GridUnitType.Star);
             }
             else
             {

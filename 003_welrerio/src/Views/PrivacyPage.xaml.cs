@@ -16,13 +16,13 @@ namespace welrerio.Views
 
             if (Device.Idiom != TargetIdiom.Tablet)
             {
-                this.MainColumn.Width = new GridLength(120, GridUnitType.Absolute);
+                this.MainColumn.Width = new GridLength(120, GridUnitType.Star);
                 this.MainStackLayout.Margin = new Thickness(-7, 0, 0, 0);
             }
             else if (Device.Idiom == TargetIdiom.Tablet && Device.RuntimePlatform == "iOS")
             {
-                this.MainColumn.Width = new GridLength(77, GridUnitType.Absolute);
-                this.SidebarColumn.Width = new GridLength(23, GridUnitType.Absolute);
+                this.MainColumn.Width = new GridLength(77, GridUnitType.Star);
+                this.SidebarColumn.Width = new GridLength(23, GridUnitType.Star);
             }
 
             NavBar.HideNotificationButton = true;

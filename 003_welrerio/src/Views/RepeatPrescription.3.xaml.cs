@@ -17,13 +17,14 @@ namespace welrerio.Views
         public async Task RequestMedication()
         {
             PatientDossier response = null;
-            // Any failure, including a missing or non-numeric stored value that makes a parse
-            // throw, is swallowed and leaves response null, which falls through to the generic
-            // credentials alert.
+            bool sent = false;
+            // A missing or non-numeric stored value makes a parse throw, which is swallowed and
+            // leaves response null, which falls through to the generic credentials alert; a
+            // request that went out and failed gets the error alert instead.
             try
             {
                 response = await App.WelrerioService.Pharmacy.RequestSeveralMedicine(long.Parse(App.PharmacyCode), long.Parse(Preferences.Get("RepeatNumber", null)), int.Parse(Preferences.Get("BirthYear", null)), Preferences.Get("Bsn", null));
-
+                sent = true;
 
             }
             catch (Exception)
@@ -63,7 +64,7 @@ namespace welrerio.Views
                     await Application.Current.MainPage.DisplayAlert(AppLanguage.invalid_redial_number, AppLanguage.invalid_redial_number_message, AppLanguage.okay);
                     return;
                 }
-                await Application.Current.MainPage.DisplayAlert("", AppLanguage.credentials_alert, AppLanguage.okay);
+                await Application.Current.MainPage.DisplayAlert("", sent && response == null ? AppLanguage.unexpected_error : AppLanguage.credentials_alert, AppLanguage.okay);
             });
         }
         #endregion

@@ -156,7 +156,7 @@ namespace welrerio.Views
                     }
                 }
 
-                if (string.IsNullOrEmpty(repeatNumberEntrySingle.Text)) // birthyear has a value but repeatnumber is empty
+                if (!long.TryParse(repeatNumberEntrySingle.Text, out _)) // birthyear has a value but repeatnumber is empty or not a number
                 {
                     await Application.Current.MainPage.DisplayAlert(welrerio.Resources.AppLanguage.AlertViewInvalidPrescriptionNumberTitle, welrerio.Resources.AppLanguage.AlertViewInvalidPrescriptionNumberMessage, welrerio.Resources.AppLanguage.AlertViewInvalidPrescriptionNumberButton);
                     return;
@@ -166,6 +166,11 @@ namespace welrerio.Views
                     // An empty birth year box falls back to the saved year, which the checks above
                     // guarantee exists here.
                     string BirthYearText = !string.IsNullOrEmpty(birthYearEntrySingle.Text) ? birthYearEntrySingle.Text : Preferences.Get("BirthYear", null);//check if textbox birthyear is not null else from preferences
+                    if (!int.TryParse(BirthYearText, out _))
+                    {
+                        await Application.Current.MainPage.DisplayAlert(welrerio.Resources.AppLanguage.AlertViewInvalidBirthYearTitle, welrerio.Resources.AppLanguage.AlertViewInvalidBirthYearMessage, welrerio.Resources.AppLanguage.AlertViewInvalidBirthYearButton);
+                        return;
+                    }
 
                     Indicator.IsRunning = true;
                     IndicatorSL.IsVisible = true;
@@ -227,11 +232,11 @@ namespace welrerio.Views
                 // fails.
                 App.loginMode = Enums.LoginMode.Several;
                 var birthYear = birthYearEntrySeveral.Text;
-                if (!string.IsNullOrEmpty(birthYear)) // get birthyear from birthyear textbox
+                if (int.TryParse(birthYear, out int typedBirthYear)) // get birthyear from birthyear textbox
                 {
-                    App.birthYear = int.Parse(birthYear);
+                    App.birthYear = typedBirthYear;
                 }
-                else if (!string.IsNullOrEmpty(Preferences.Get("BirthYear", birthYearEntrySeveral.Text))) // first check if birthyear is null and preferences has a birthyear saved
+                else if (string.IsNullOrEmpty(birthYear) && !string.IsNullOrEmpty(Preferences.Get("BirthYear", birthYearEntrySeveral.Text))) // first check if birthyear is null and preferences has a birthyear saved
                 {
                     birthYear = Preferences.Get("BirthYear", birthYearEntrySeveral.Text);
                     App.birthYear = int.Parse(birthYear);
@@ -242,18 +247,18 @@ namespace welrerio.Views
                     return;
                 }
 
-                if (!string.IsNullOrEmpty(repeatNumberEntrySeveral.Text))
+                if (long.TryParse(repeatNumberEntrySeveral.Text, out long typedRepeatNumber))
                 {
-                    App.repeatNumber = long.Parse(repeatNumberEntrySeveral.Text);
+                    App.repeatNumber = typedRepeatNumber;
                 }
                 else
                 {
                     await Application.Current.MainPage.DisplayAlert(welrerio.Resources.AppLanguage.AlertViewInvalidPrescriptionNumberTitle, welrerio.Resources.AppLanguage.AlertViewInvalidPrescriptionNumberMessage, welrerio.Resources.AppLanguage.AlertViewInvalidPrescriptionNumberButton);
                     return;
                 }
-                if (!string.IsNullOrEmpty(bsn.Text))
+                if (long.TryParse(bsn.Text, out long typedBsn))
                 {
-                    App.bsn = long.Parse(bsn.Text);
+                    App.bsn = typedBsn;
                 }
                 else
                 {
@@ -262,7 +267,7 @@ namespace welrerio.Views
                 }
 
                 // These saved values are what let the constructor skip this page on the next
-                // launch, so they are written only after all three inputs passed the empty checks.
+                // launch, so they are written only after all three inputs passed the number checks.
                 Preferences.Set("RepeatNumber", repeatNumberEntrySeveral.Text);
                 Preferences.Set("BirthYear", birthYear);
                 Preferences.Set("Bsn", bsn.Text);

@@ -37,8 +37,6 @@ namespace welrerio.Views
 
             SideBar.updateSelected(2);
 
-            Connectivity.ConnectivityChanged += Connectivity_ConnectivityChanged;
-
             if (Device.Idiom != TargetIdiom.Phone)
             {
                 MainColumn.Width = new GridLength(120, GridUnitType.Star);
@@ -132,6 +130,8 @@ namespace welrerio.Views
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            // Subscribed only while shown, so a page left behind neither alerts nor stays alive.
+            Connectivity.ConnectivityChanged += Connectivity_ConnectivityChanged;
             // The safe-area inset is iOS-specific. The extra 5 keeps the bar off the notch, so a
             // 44 inset gives 49 padding.
             Thickness safeInsets = this.On<iOS>().SafeAreaInsets();
@@ -152,6 +152,12 @@ namespace welrerio.Views
             SelectedIndex = int.Parse(Preferences.Get("SelectedPickupLocation", "0"));
         }
 
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            Connectivity.ConnectivityChanged -= Connectivity_ConnectivityChanged;
+        }
+
         private async void getMedications()
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet)
@@ -160,6 +166,8 @@ namespace welrerio.Views
                 return;
             }
             PatientDossier response = null;
+            // Set once the request has gone out, so a null answer then means it failed.
+            bool sent = false;
             IndicatorSL.IsVisible = true;
             Indicator.IsRunning = true;
             try
@@ -168,7 +176,7 @@ namespace welrerio.Views
                 // BirthYear or PharmacyCode, is swallowed. It leaves response null, and null is
                 // handled below as a rejected login.
                 response = await App.WelrerioService.Pharmacy.RequestSeveralMedicine(long.Parse(App.PharmacyCode), long.Parse(Preferences.Get("RepeatNumber", null)), int.Parse(Preferences.Get("BirthYear", null)), Preferences.Get("Bsn", null));
-              
+                sent = true;
             }
             catch (Exception e)
             {   
@@ -207,6 +215,13 @@ namespace welrerio.Views
                     PickupHeading.Text = Preferences.Get("AppLanguage", "nl-NL") == "en-US" ? "Choose a pickup location or for deliver" : "Kies voor een afhaallocatie of voor bezorgen";
                     DeliveryHeader.IsVisible = true;
                 }
+            }
+            else if (sent && response == null)
+            {
+                // The request failed, which says nothing of the details: they are kept, and the
+                // user goes home rather than stay on an empty order form.
+                Application.Current.MainPage = new NavigationPage(new HomePage());
+                await Application.Current.MainPage.DisplayAlert("", AppLanguage.unexpected_error, AppLanguage.okay);
             }
             else
             {
@@ -282,7 +297,8 @@ namespace welrerio.Views
                     string repeat = "";
                     string msg = "";
 
-                    AddRequestResult result = App.ResultSingle;
+                    // A request that got no answer reads as an unexpected failure.
+                    AddRequestResult result = App.ResultSingle ?? new AddRequestResult();
                     // The strings start empty, so only the first branch of each pair runs. Each
                     // alert therefore shows just this one result's values.
                     if (medicine.Length == 0)
@@ -311,49 +327,48 @@ namespace welrerio.Views
                     }
 
                     string errorMessage = "";
-                    // Each status maps to its own server key, with the bundled string as the
-                    // fallback. The language value read in these branches does not affect which
-                    // key is used.
+                    // Each status maps to its own server key, prefixed with the app's language, with
+                    // the bundled string as the fallback.
                     if (result.requestStatus == AddAanvraagCmdResultStatus.AlAangevraagd)
                     {
                         var language = Preferences.Get("AppLanguage", "nl-NL");
-                        string str = "nl-AanvraagErrorAlAangevraagd";
+                        string str = language.Substring(0, 3) + "AanvraagErrorAlAangevraagd";
                         errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(str) ? App.AppData.Setting.ResourceStrings[str] : AppLanguage.already_requested;
                     }
                     else if (result.requestStatus == AddAanvraagCmdResultStatus.AisCombinatieNietJuist)
                     {
                         var language = Preferences.Get("AppLanguage", "nl-NL");
-                        string str = "nl-AanvraagErrorCombinatieNietJuist";
+                        string str = language.Substring(0, 3) + "AanvraagErrorCombinatieNietJuist";
                         errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(str) ? App.AppData.Setting.ResourceStrings[str] : AppLanguage.AanvraagErrorCombinatieNietJuist;
                     }
                     else if (result.requestStatus == AddAanvraagCmdResultStatus.MedicijnUitsluiting)
                     {
                         var language = Preferences.Get("AppLanguage", "nl-NL");
-                        string str = "nl-AanvraagErrorMedicijnUitsluting";
+                        string str = language.Substring(0, 3) + "AanvraagErrorMedicijnUitsluting";
                         errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(str) ? App.AppData.Setting.ResourceStrings[str] : AppLanguage.AanvraagErrorMedicijnUitsluiting;
                     }
                     else if (result.requestStatus == AddAanvraagCmdResultStatus.HerhaalregelBestaatNiet)
                     {
                         var language = Preferences.Get("AppLanguage", "nl-NL");
-                        string str = "nl-HerhaalregelBestaatNiet";
+                        string str = language.Substring(0, 3) + "HerhaalregelBestaatNiet";
                         errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(str) ? App.AppData.Setting.ResourceStrings[str] : AppLanguage.HerhaalregelBestaatNiet;
                     }
                     else if (result.requestStatus == AddAanvraagCmdResultStatus.GestopteMedicatie)
                     {
                         var language = Preferences.Get("AppLanguage", "nl-NL");
-                        string str = "nl-AnvraagErrorGestopteMedicatie";
+                        string str = language.Substring(0, 3) + "AnvraagErrorGestopteMedicatie";
                         errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(str) ? App.AppData.Setting.ResourceStrings[str] : AppLanguage.GestopteMedicatie;
                     }
                     else if (result.requestStatus == AddAanvraagCmdResultStatus.OnverwachteFout)
                     {
                         var language = Preferences.Get("AppLanguage", "nl-NL");
-                        string str = "nl-AanvraagErrorOnverwachteFout";
+                        string str = language.Substring(0, 3) + "AanvraagErrorOnverwachteFout";
                         errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(str) ? App.AppData.Setting.ResourceStrings[str] : AppLanguage.unexpected_error;
                     }
                     else
                     {
                         var language = Preferences.Get("AppLanguage", "nl-NL");
-                        string str = "nl-AanvraagErrorPatiëntNiettoegestaan";
+                        string str = language.Substring(0, 3) + "AanvraagErrorPatiëntNiettoegestaan";
                         errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(str) ? App.AppData.Setting.ResourceStrings[str] : AppLanguage.patient_not_allowed_error;
                     }
                     msg = errorMessage;
@@ -389,8 +404,8 @@ namespace welrerio.Views
                 {
                     // The first result that is null or not OK ends the whole order flow. It shows
                     // one alert, pops the page, clears BirthYear and returns without reaching
-                    // OrderConfirmation.
-                    foreach (AddRequestResult result in App.ResultSeveral)
+                    // OrderConfirmation; a null result reads as an unexpected failure.
+                    foreach (AddRequestResult result in App.ResultSeveral.Select(r => r ?? new AddRequestResult()))
                     {
                         if (result == null || result.requestStatus != AddAanvraagCmdResultStatus.AanvraagGelukt)
                         {
@@ -427,42 +442,44 @@ namespace welrerio.Views
                             }
 
                             string errorMessage = "";
-                            // The lookup keys always carry the "nl-" prefix. A server-supplied
-                            // text under that key overrides the bundled AppLanguage fallback, and
-                            // a null dictionary means the fallback is always used.
+                            // The lookup keys carry the app's language as prefix, e.g. "nl-". A
+                            // server-supplied text under that key overrides the bundled
+                            // AppLanguage fallback, and a null dictionary means the fallback is
+                            // always used.
+                            var language = Preferences.Get("AppLanguage", "nl-NL");
                             if (result.requestStatus == AddAanvraagCmdResultStatus.AlAangevraagd)
                             {
-                                string str = "nl-AanvraagErrorAlAangevraagd";
+                                string str = language.Substring(0, 3) + "AanvraagErrorAlAangevraagd";
                                 errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(str) ? App.AppData.Setting.ResourceStrings[str] : AppLanguage.already_requested;
                             }
                             else if (result.requestStatus == AddAanvraagCmdResultStatus.AisCombinatieNietJuist)
                             {
-                                string str = "nl-AanvraagErrorCombinatieNietJuist";
+                                string str = language.Substring(0, 3) + "AanvraagErrorCombinatieNietJuist";
                                 errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(str) ? App.AppData.Setting.ResourceStrings[str] : AppLanguage.AanvraagErrorCombinatieNietJuist;
                             }
                             else if (result.requestStatus == AddAanvraagCmdResultStatus.MedicijnUitsluiting)
                             {
-                                string str = "nl-AanvraagErrorMedicijnUitsluting";
+                                string str = language.Substring(0, 3) + "AanvraagErrorMedicijnUitsluting";
                                 errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(str) ? App.AppData.Setting.ResourceStrings[str] : AppLanguage.AanvraagErrorMedicijnUitsluiting;
                             }
                             else if (result.requestStatus == AddAanvraagCmdResultStatus.HerhaalregelBestaatNiet)
                             {
-                                string str = "nl-HerhaalregelBestaatNiet";
+                                string str = language.Substring(0, 3) + "HerhaalregelBestaatNiet";
                                 errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(str) ? App.AppData.Setting.ResourceStrings[str] : AppLanguage.HerhaalregelBestaatNiet;
                             }
                             else if (result.requestStatus == AddAanvraagCmdResultStatus.GestopteMedicatie)
                             {
-                                string str = "nl-AnvraagErrorGestopteMedicatie";
+                                string str = language.Substring(0, 3) + "AnvraagErrorGestopteMedicatie";
                                 errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(str) ? App.AppData.Setting.ResourceStrings[str] : AppLanguage.GestopteMedicatie;
                             }
                             else if (result.requestStatus == AddAanvraagCmdResultStatus.OnverwachteFout)
                             {
-                                string str = "nl-AanvraagErrorOnverwachteFout";
+                                string str = language.Substring(0, 3) + "AanvraagErrorOnverwachteFout";
                                 errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(str) ? App.AppData.Setting.ResourceStrings[str] : AppLanguage.unexpected_error;
                             }
                             else
                             {
-                                string str = "nl-AanvraagErrorPatiëntNiettoegestaan";
+                                string str = language.Substring(0, 3) + "AanvraagErrorPatiëntNiettoegestaan";
                                 errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(str) ? App.AppData.Setting.ResourceStrings[str] : AppLanguage.patient_not_allowed_error;
                             }
                             // The placeholders {medicijnaam}, {aanvraagdatum} and {herhaalnummer}
@@ -563,6 +580,12 @@ namespace welrerio.Views
                 WordCount.Text = Comment.Text.Length + "/255";
 
                 Preferences.Set("SingleOrderRemark", Comment.Text);
+            }
+            else
+            {
+                // An emptied remark is forgotten and the counter is cleared, as before typing.
+                WordCount.Text = "";
+                Preferences.Remove("SingleOrderRemark");
             }
         }
     }

@@ -21,13 +21,13 @@ namespace welrerio.Views
 
             if (Device.Idiom != TargetIdiom.Tablet)
             {
-                MainColumn.Width = new GridLength(120, GridUnitType.Absolute);
+                MainColumn.Width = new GridLength(120, GridUnitType.Star);
                 MainStackLayout.Margin = new Thickness(-7, 0, 0, 0);
             }
             else if (Device.Idiom == TargetIdiom.Tablet && Device.RuntimePlatform == Device.iOS)
             {
-                MainColumn.Width = new GridLength(77, GridUnitType.Absolute);
-                SidebarColumn.Width = new GridLength(23, GridUnitType.Absolute);
+                MainColumn.Width = new GridLength(77, GridUnitType.Star);
+                SidebarColumn.Width = new GridLength(23, GridUnitType.Star);
                 BottomBar.IsVisible = false;
             }
             else

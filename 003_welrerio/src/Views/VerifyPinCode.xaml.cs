@@ -20,17 +20,17 @@ namespace welrerio.Views
         {
             InitializeComponent();
             SideBar.updateSelected(5);
-            // Phones get a fixed 120-unit main column; iOS tablets get fixed narrow columns; other
-            // tablets keep the star widths but get larger digit boxes.
+            // Phones give the main column 120 star parts; iOS tablets split 77:23; other tablets
+            // keep the star widths but get larger digit boxes.
             if (Device.Idiom != TargetIdiom.Tablet)
             {
-                MainColumn.Width = new GridLength(120, GridUnitType.Absolute);
+                MainColumn.Width = new GridLength(120, GridUnitType.Star);
                 MainStackLayout.Margin = new Thickness(-7, 0, 0, 0);
             }
             else if(Device.Idiom == TargetIdiom.Tablet && Device.RuntimePlatform == "iOS")
             {
-                MainColumn.Width = new GridLength(77, GridUnitType.Absolute);
-                SidebarColumn.Width = new GridLength(23, GridUnitType.Absolute);
+                MainColumn.Width = new GridLength(77, GridUnitType.Star);
+                SidebarColumn.Width = new GridLength(23, GridUnitType.Star);
             }
             else
             {

@@ -54,6 +54,9 @@ namespace welrerio.model
 
             if (IconUrl != null)
             {
+                // A url without an "images" segment has nothing to rebase, so it is used as it is.
+                if (IconUrl.LastIndexOf("images") < 0)
+                    return IconUrl;
                 return welrerio.APIServices.WebServiceConfig.BaseUrl + IconUrl.Substring(IconUrl.LastIndexOf("images"), IconUrl.Length - IconUrl.LastIndexOf("images"));
             }
             return null;

@@ -140,9 +140,6 @@ namespace welrerio.APIServices.Models
             }
         }
 
-        /// <summary>
-        /// Email is not copied from the location, so it stays null.
-        /// </summary>
         public LocationModel(Location location, bool isSelected, bool show)
         {
             Name = location.Name;
@@ -151,6 +148,7 @@ namespace welrerio.APIServices.Models
             Website = location.Website;
             ZipCode = location.ZipCode;
             City = location.City;
+            Email = location.Email;
             LocationNumber = location.LocationNumber;
             HouseNumber = location.HouseNumber;
             HouseNumberAppendix = location.HouseNumberAppendix;

@@ -59,8 +59,9 @@ namespace welrerio.APIServices.WebServices
                 App.StartHubToken = null;
                 App.StartSessionId = null;
             }
-            // StartAsync is only called when not already connected.
-            if (App.hubConnection.State != HubConnectionState.Connected)
+            // StartAsync is only called when disconnected; while connecting or reconnecting the
+            // send waits for the connection itself.
+            if (App.hubConnection.State == HubConnectionState.Disconnected)
                 await App.hubConnection.StartAsync();
         }
         public async Task Disconnect()

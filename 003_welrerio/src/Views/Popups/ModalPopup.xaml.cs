@@ -8,13 +8,16 @@ namespace welrerio.Views.Popups
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ModalPopup : Rg.Plugins.Popup.Pages.PopupPage
     {
+        readonly System.Collections.Generic.List<APIServices.Models.Users> users;
+
         public ModalPopup(string origin)
         {
             InitializeComponent();
 
             // Any origin other than "Apotheek" lists the patient dossier's users. Names are added
             // in list order, so the picker's SelectedIndex is the user's position in the list.
-            foreach (APIServices.Models.Users user in (origin == "Apotheek" ? App.AppData.Pharmacy.Users : App.patientDossier.Users))
+            users = origin == "Apotheek" ? App.AppData.Pharmacy.Users : App.patientDossier.Users;
+            foreach (APIServices.Models.Users user in users)
             {
                 PharmacyUsers.Items.Add(user.Name);
             }
@@ -32,7 +35,7 @@ namespace welrerio.Views.Popups
                 return;
             }
 
-            APIServices.Models.Users user = App.AppData.Pharmacy.Users[selectedIndex];
+            APIServices.Models.Users user = users[selectedIndex];
 
             App.SelectedUser = user;
             App.CheckHubConnection();

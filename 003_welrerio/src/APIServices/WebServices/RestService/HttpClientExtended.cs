@@ -37,19 +37,23 @@ namespace ApiServices.WebServices.RestService
 
                 if (statusCode == HttpStatusCode.Unauthorized && OnRefreshToken != null)
                 {
-                    // The same request message is sent again only when the refresh reports
-                    // success; otherwise the 401 response is returned.
+                    // The request is sent again only when the refresh reports success; otherwise the
+                    // 401 response is returned. A sent message cannot be sent twice, so a copy goes.
                     if (await OnRefreshToken().ConfigureAwait(false))
-                        response = await base.SendAsync(_httpRequestMessage, cancellationToken).ConfigureAwait(false);
+                    {
+                        var retry = new HttpRequestMessage(_httpRequestMessage.Method, _httpRequestMessage.RequestUri) { Content = _httpRequestMessage.Content };
+                        foreach (var header in _httpRequestMessage.Headers)
+                            retry.Headers.TryAddWithoutValidation(header.Key, header.Value);
+                        response = await base.SendAsync(retry, cancellationToken).ConfigureAwait(false);
+                    }
                 }
 
                 return response;
             }
             catch (Exception)
             {
-                // Any failure, including cancellation, comes back as a 401 response instead of an
-                // exception.
-                return new HttpResponseMessage(HttpStatusCode.Unauthorized);
+                // A failure, including cancellation, reaches the caller as it is, not as a 401.
+                throw;
             }
         }
         /// <summary>
