@@ -22,7 +22,7 @@ using static welrerio.Tests.RepeatPrescriptionTests;
 
 namespace welrerio.Tests
 {
-    /// <summary>Job 9: the patient chats with a pharmacist; the pharmacist is a second hub client.</summary>
+    /// <summary>The patient chats with a pharmacist; the pharmacist is a second hub client.</summary>
     public class ChatTests
     {
         static readonly Guid Anna = Guid.Parse("dfa399e3-e20e-4eb5-ae16-da62ff52fab7");

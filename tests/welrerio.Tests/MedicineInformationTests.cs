@@ -15,7 +15,7 @@ using static welrerio.Tests.RepeatPrescriptionTests;
 
 namespace welrerio.Tests
 {
-    /// <summary>Job 7: a line's MedicineInformation, opened from SelectPharmacy: details, stop/resume, comment, video.</summary>
+    /// <summary>A line's MedicineInformation, opened from SelectPharmacy: details, stop/resume, comment, video.</summary>
     public class MedicineInformationTests
     {
         static void LogIn()

@@ -13,7 +13,7 @@ using static welrerio.Tests.AppDriver;
 
 namespace welrerio.Tests
 {
-    /// <summary>Job 8: the notifications page, its unread counts, reading a message, and push messages arriving.</summary>
+    /// <summary>The notifications page, its unread counts, reading a message, and push messages arriving.</summary>
     public class NotificationsTests
     {
         [Fact]

@@ -9,7 +9,7 @@ using static welrerio.Tests.AppDriver;
 
 namespace welrerio.Tests
 {
-    /// <summary>Job 5: the repeat prescription form, one line or several, against the backend stand-in.</summary>
+    /// <summary>The repeat prescription form, one line or several, against the backend stand-in.</summary>
     public class RepeatPrescriptionTests
     {
         /// <summary>Signs in to pharmacy 1001 with no repeat prescription details saved and opens the form from the home tile.</summary>

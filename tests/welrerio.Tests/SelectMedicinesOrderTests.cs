@@ -14,7 +14,7 @@ using static welrerio.Tests.RepeatPrescriptionTests;
 
 namespace welrerio.Tests
 {
-    /// <summary>Job 6: choosing medicines and where to get them on SelectPharmacy, ordering, and OrderConfirmation.</summary>
+    /// <summary>Choosing medicines and where to get them on SelectPharmacy, ordering, and OrderConfirmation.</summary>
     public class SelectMedicinesOrderTests
     {
         static List<MedicineLineModel> Lines() => HeadlessHost.Invoke(() => ((IEnumerable<MedicineLineModel>)Find<ListView>("Medicines").ItemsSource).ToList());
