@@ -23,10 +23,10 @@ namespace welrerio.Droid
             // OldElement is null only on first attach, so styling runs once per native control.
             if (e.OldElement == null)
             {
-                var backgroudColor = new GradientDrawable();
-                backgroudColor.SetStroke(3, Android.Graphics.Color.LightGray);
-                backgroudColor.SetCornerRadius(13);
-                Control.SetBackground(backgroudColor);
+                var background = new GradientDrawable();
+                background.SetStroke(3, Android.Graphics.Color.LightGray);
+                background.SetCornerRadius(13);
+                Control.SetBackground(background);
                 // Values are raw pixels in the order left, top, right, bottom.
                 Control.SetPadding(20,10,20,10);
             }

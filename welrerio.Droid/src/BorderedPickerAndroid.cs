@@ -22,10 +22,10 @@ namespace welrerio.Droid
             // Runs only on first attach, so the background is built once per native control.
             if (e.OldElement == null)
             {
-                var backgroudColor = new GradientDrawable();
-                backgroudColor.SetStroke(3, Android.Graphics.Color.LightGray);
-                backgroudColor.SetCornerRadius(13);
-                Control.SetBackground(backgroudColor);
+                var background = new GradientDrawable();
+                background.SetStroke(3, Android.Graphics.Color.LightGray);
+                background.SetCornerRadius(13);
+                Control.SetBackground(background);
                 // Raw pixels (left, top, right, bottom), with more left and vertical room than the
                 // Entry.
                 Control.SetPadding(50, 30, 20, 30);

@@ -73,7 +73,7 @@ namespace welrerio.Droid
             string[] permission = { Android.Manifest.Permission.PostNotifications };
             // POST_NOTIFICATIONS is a runtime permission only from API 33. This check runs on
             // every start, so a missing grant is requested again.
-            if ((int)Build.VERSION.SdkInt < 33)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Tiramisu)
             {
                 return;
             }
@@ -99,7 +99,7 @@ namespace welrerio.Droid
 
             // Re-creating an existing channel id keeps its importance; only the name and
             // description update.
-            var channel = new NotificationChannel(MyFirebaseMessagingService.CHANNEL_ID, MyFirebaseMessagingService.name, NotificationImportance.High)
+            var channel = new NotificationChannel(MyFirebaseMessagingService.CHANNEL_ID, MyFirebaseMessagingService.CHANNEL_NAME, NotificationImportance.High)
             {
                 Description = "Azure test channel"
             };
@@ -111,42 +111,42 @@ namespace welrerio.Droid
         {
             try
             {
-                NotificationManager notificationManager = (NotificationManager)Android.App.Application.Context.GetSystemService("notification");
+                NotificationManager notificationManager = (NotificationManager)Android.App.Application.Context.GetSystemService(Context.NotificationService);
                 // A fresh id per call means each notification usually posts separately instead of
                 // replacing the previous one.
-                int ramNumber = new System.Random(System.Guid.NewGuid().GetHashCode()).Next(0, 999999999); var intent = new Intent(Android.App.Application.Context, typeof(MainActivity));
+                int notificationId = new System.Random(System.Guid.NewGuid().GetHashCode()).Next(0, 999999999); var intent = new Intent(Android.App.Application.Context, typeof(MainActivity));
                 // ClearTop and SingleTop send the tap to the existing MainActivity rather than a
                 // new instance.
                 intent.AddFlags(ActivityFlags.ClearTop | ActivityFlags.SingleTop);
                 intent.PutExtra("Action", Action);
                 PendingIntent pendingIntent;
                 // When targeting API 31+, a PendingIntent must declare its mutability.
-                if ((int)Build.VERSION.SdkInt >= 31)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.S)
                 {
                     // The notification's id is the request code, so each notification keeps its own
                     // PendingIntent and Action extra.
-                    pendingIntent = PendingIntent.GetActivity(Android.App.Application.Context, ramNumber, intent, PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable);
+                    pendingIntent = PendingIntent.GetActivity(Android.App.Application.Context, notificationId, intent, PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable);
                 }
-                else { pendingIntent = PendingIntent.GetActivity(Android.App.Application.Context, ramNumber, intent, PendingIntentFlags.UpdateCurrent); }
+                else { pendingIntent = PendingIntent.GetActivity(Android.App.Application.Context, notificationId, intent, PendingIntentFlags.UpdateCurrent); }
                 AndroidX.Core.App.NotificationCompat.Builder builder = new AndroidX.Core.App.NotificationCompat.Builder(Android.App.Application.Context, "10000").SetContentTitle(title)
                  .SetSmallIcon(Resource.Drawable.appicon)
                  .SetContentText(body).SetAutoCancel(true).SetContentIntent(pendingIntent);
                 // Before API 26, lock-screen visibility is set on the notification; from 26 on,
                 // the channel sets it.
-                if ((int)Build.VERSION.SdkInt >= (int)BuildVersionCodes.Lollipop && (int)Build.VERSION.SdkInt < (int)BuildVersionCodes.O)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop && Build.VERSION.SdkInt < BuildVersionCodes.O)
                 {
                     builder.SetVisibility((int)NotificationVisibility.Public);
                 }
-                if ((int)Build.VERSION.SdkInt >= (int)BuildVersionCodes.O)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
                 {
-                    NotificationChannel notificationChannel = new NotificationChannel("10000", new Java.Lang.String("Urgent"), NotificationImportance.High);
+                    NotificationChannel notificationChannel = new NotificationChannel("10000", "Urgent", NotificationImportance.High);
                     notificationChannel.EnableVibration(true);
                     notificationChannel.LockscreenVisibility = NotificationVisibility.Public;
                     builder.SetChannelId("10000");
                     notificationManager.CreateNotificationChannel(notificationChannel);
                 }
 
-                notificationManager.Notify(ramNumber, builder.Build());
+                notificationManager.Notify(notificationId, builder.Build());
             } catch (Exception ex) { }
         }
     }

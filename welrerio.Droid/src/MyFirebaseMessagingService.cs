@@ -13,7 +13,7 @@ namespace welrerio.Droid
     public class MyFirebaseMessagingService : PNFirebaseMessagingService
     {
         public const string CHANNEL_ID = "welrerio_notifications";
-        public const string name = "Welrerio";
+        public const string CHANNEL_NAME = "Welrerio";
 
         public override void OnMessageReceived(RemoteMessage message)
         {

@@ -25,14 +25,14 @@ namespace welrerio.Droid
             try
             {
                 base.OnResume();
-                Intent intentn = new Intent(this, typeof(MainActivity));
+                Intent mainActivityIntent = new Intent(this, typeof(MainActivity));
                 if (Intent.Extras != null)
                 {
                     // Forwards the launch extras so MainActivity receives the same data this
                     // activity started with.
-                    intentn.PutExtras(Intent.Extras);
+                    mainActivityIntent.PutExtras(Intent.Extras);
                 }
-                StartActivity(intentn);
+                StartActivity(mainActivityIntent);
             }
             catch(Exception ex)
             {
