@@ -30,7 +30,7 @@ namespace welrerio.Tests
             Assert.Single(Texts(), title);
             Assert.Equal(unread + 1, SideBarBadge());
             OpenMessage(title);
-            Assert.Equal(new[] { title, "Uw medicijnen liggen klaar." }, new[] { Find<Label>("TitleLabel").Text, Find<Label>("Content").Text });
+            Assert.Equal(new[] { title, "Uw medicijnen liggen klaar." }, new[] { Find<Label>("TitleLabel").Text, Find<Label>("ContentLabel").Text });
             Assert.Equal(unread, SideBarBadge());
             HeadlessHost.Invoke(() => Xamarin.Forms.Application.Current.MainPage.SendBackButtonPressed());
             Idle();
@@ -56,7 +56,7 @@ namespace welrerio.Tests
             Assert.False(Find<Label>("EmptyText").IsVisible);
             var message = App.MessageList.First(m => !m.isPushAsyncNotification && !m.IsRead);
             OpenMessage(message.Title);
-            Assert.Equal(message.Content, Find<Label>("Content").Text);
+            Assert.Equal(message.Content, Find<Label>("ContentLabel").Text);
 
             Assert.Equal(unread - 1, SignIn());
             Assert.True(App.MessageList.Single(m => m.Title == message.Title).IsRead);

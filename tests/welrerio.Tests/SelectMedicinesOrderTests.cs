@@ -21,7 +21,7 @@ namespace welrerio.Tests
 
         static List<string> Selected() => Lines().Where(m => m.IsSelected).Select(m => m.MedicineName).ToList();
 
-        static View SelectAll() => HeadlessHost.Invoke(() => ((Layout<View>)Find<StackLayout>("SelectAllMedcineHeader").Children[0]).Children[0]);
+        static View SelectAll() => HeadlessHost.Invoke(() => ((Layout<View>)Find<StackLayout>("SelectAllMedicineHeader").Children[0]).Children[0]);
 
         static void PlaceOrder(Type page)
         {
@@ -68,10 +68,10 @@ namespace welrerio.Tests
             OpenForm();
             RequestSeveral("1960", "800001", "111222333");
             WaitFor(() => CurrentPage is SelectPharmacy && Texts().Contains("LISINOPRIL 10MG TABLET"));
-            Assert.Equal("\uF106", Find<Label>("ClickIcon1").Text);
-            Tap(Find<Label>("ClickIcon1"));
+            Assert.Equal("\uF106", Find<Label>("LocationsToggleIcon").Text);
+            Tap(Find<Label>("LocationsToggleIcon"));
             Assert.False(Find<ListView>("Locations").IsVisible);
-            Assert.Equal("\uF107", Find<Label>("ClickIcon1").Text);
+            Assert.Equal("\uF107", Find<Label>("LocationsToggleIcon").Text);
 
             Tap(SelectAll());
             foreach (var chosen in new[] { new string[0], new[] { "LISINOPRIL 10MG TABLET" } })

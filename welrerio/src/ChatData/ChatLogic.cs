@@ -30,7 +30,7 @@ namespace welrerio.ChatData
                         return null;
                     }
 
-                    var Gen = new JwtBearerFactory(new JwtBearerOptions
+                    var tokenFactory = new JwtBearerFactory(new JwtBearerOptions
                     {
                         SigningKey = "YOUR_SIGNING_KEY",
                         Issuer = "YOUR_ISSUER",
@@ -40,7 +40,7 @@ namespace welrerio.ChatData
 
                     });
 
-                    _token = Gen.GenerateAccessToken(new User
+                    _token = tokenFactory.GenerateAccessToken(new User
                     {
                         Id = App.patientDossier.GuidId,
                         Name = App.patientDossier.Naam
@@ -81,7 +81,7 @@ namespace welrerio.ChatData
                 var request = new RestRequest("/user/?userid=" + userId, Method.Get);
                 request.AddHeader("Authorization", "Bearer " + Token);
 
-                var response = client.Execute(request, global::System.Threading.CancellationToken.None);
+                var response = client.Execute(request, CancellationToken.None);
                 if (response.IsSuccessful)
                 {
                     return bool.Parse(response.Content);

@@ -271,10 +271,10 @@ namespace welrerio.ViewModels
                             // then the HTML test, then plain text.
                             bool isApotheekCoach = item.body.Contains("<header>");
 
-                            Msg msgg = null;
+                            Msg msg = null;
                             if (isApotheekCoach)
                             {
-                                msgg = new Msg()
+                                msg = new Msg()
                                 {
                                     Id = Guid.Parse(item.id),
                                     MessageType = TelveDor.Chat.Model.MessageType.ApotheekCoach,
@@ -286,7 +286,7 @@ namespace welrerio.ViewModels
                             }
                             else if (IsLink)
                             {
-                                msgg = new Msg()
+                                msg = new Msg()
                                 {
                                     Id = Guid.Parse(item.id),
                                     MessageType = TelveDor.Chat.Model.MessageType.Link,
@@ -298,7 +298,7 @@ namespace welrerio.ViewModels
                             }
                             else if (isHTML)
                             {
-                                msgg = new Msg()
+                                msg = new Msg()
                                 {
                                     Id = Guid.Parse(item.id),
                                     MessageType = TelveDor.Chat.Model.MessageType.File,
@@ -311,7 +311,7 @@ namespace welrerio.ViewModels
                             }
                             else
                             {
-                                msgg = new Msg()
+                                msg = new Msg()
                                 {
                                     Id = Guid.Parse(item.id),
                                     MessageType = TelveDor.Chat.Model.MessageType.String,
@@ -323,7 +323,7 @@ namespace welrerio.ViewModels
                             }
                             var isOwner = (item.user.Id == App.patientDossier.GuidId);
 
-                            AddMessage(msgg, isOwner);
+                            AddMessage(msg, isOwner);
                         }
                         if (ids.Count > 0)
                         {
@@ -393,10 +393,9 @@ namespace welrerio.ViewModels
         /// </summary>
         public string ExtractMessage(string message)
         {
-            int startTag = message.IndexOf("<message>");
-            int endTag = message.IndexOf("</message>");
-            var extratedMsg = message.Substring(startTag, endTag - startTag).Replace("<message>", "").Replace("</message>", "");
-            return extratedMsg;
+            int startIndex = message.IndexOf("<message>");
+            int endIndex = message.IndexOf("</message>");
+            return message.Substring(startIndex, endIndex - startIndex).Replace("<message>", "").Replace("</message>", "");
         }
         public string ExtractEmail(string email)
         {
@@ -448,8 +447,7 @@ namespace welrerio.ViewModels
         {
             try
             {
-                var msg = message.Message;
-                URL = GetURL(msg);
+                URL = GetURL(message.Message);
                 await Application.Current.MainPage.Navigation.PushAsync(new ChatWebView(URL), false);
 
             } catch (Exception ex)
@@ -500,7 +498,7 @@ namespace welrerio.ViewModels
             return html.Split('>')[1].Split('<')[0];
         }
 
-        public void GetChatHistoty()
+        public void GetChatHistory()
         {
             // History is fetched only over a live hub connection; otherwise the current list and
             // the fetching flag stay as they are.
@@ -529,10 +527,10 @@ namespace welrerio.ViewModels
                         bool IsLink = item.body.Contains("click on this link");
                         bool isApotheekCoach = item.body.Contains("<header>");
 
-                        Msg msgg = null;
+                        Msg msg = null;
                         if (isApotheekCoach)
                         {
-                            msgg = new Msg()
+                            msg = new Msg()
                             {
                                 Id = Guid.Parse(item.id),
                                 MessageType = TelveDor.Chat.Model.MessageType.ApotheekCoach,
@@ -544,7 +542,7 @@ namespace welrerio.ViewModels
                         }
                         else if (IsLink)
                         {
-                            msgg = new Msg()
+                            msg = new Msg()
                             {
                                 Id = Guid.Parse(item.id),
                                 MessageType = TelveDor.Chat.Model.MessageType.Link,
@@ -556,7 +554,7 @@ namespace welrerio.ViewModels
                         }
                         else if (isHTML)
                         {
-                            msgg = new Msg()
+                            msg = new Msg()
                             {
                                 Id = Guid.Parse(item.id),
                                 MessageType = TelveDor.Chat.Model.MessageType.File,
@@ -569,7 +567,7 @@ namespace welrerio.ViewModels
                         }
                         else
                         {
-                            msgg = new Msg()
+                            msg = new Msg()
                             {
                                 Id = Guid.Parse(item.id),
                                 MessageType = TelveDor.Chat.Model.MessageType.String,
@@ -581,7 +579,7 @@ namespace welrerio.ViewModels
                         }
                         var isOwner = (item.user.Id == App.patientDossier.GuidId);
 
-                        AddMessage(msgg, isOwner);
+                        AddMessage(msg, isOwner);
                     }
                     if (ids.Count > 0)
                     {
@@ -697,63 +695,63 @@ namespace welrerio.ViewModels
         /// Live messages are classed as history is: coach, link, file or text. The server
         /// timestamp is converted to local time before display.
         /// </summary>
-        private void GetMessage(object userName)
+        private void GetMessage(object messageJson)
         {
-            Msg storedData = JsonConvert.DeserializeObject<Msg>(userName.ToString());
-            Msg uu = null;
+            Msg received = JsonConvert.DeserializeObject<Msg>(messageJson.ToString());
+            Msg chatMessage = null;
             bool isHTML;
 
-            isHTML = tagRegex.IsMatch(storedData.Body);
-            bool IsLink = storedData.Body.Contains("click on this link");
-            bool isApotheekCoach = storedData.Body.Contains("<header>");
+            isHTML = tagRegex.IsMatch(received.Body);
+            bool IsLink = received.Body.Contains("click on this link");
+            bool isApotheekCoach = received.Body.Contains("<header>");
 
             if (isHTML && !isApotheekCoach && !IsLink)
             {
-                Msg msgg = new Msg()
+                Msg msg = new Msg()
                 {
-                    Id = storedData.Id,
+                    Id = received.Id,
                     MessageType = TelveDor.Chat.Model.MessageType.File,
-                    FileName = GetFileNameFromHTML(storedData.Body),
-                    FileLink = GetFileLinkFromHTML(storedData.Body),
-                    IsRead = storedData.IsRead
+                    FileName = GetFileNameFromHTML(received.Body),
+                    FileLink = GetFileLinkFromHTML(received.Body),
+                    IsRead = received.IsRead
                 };
-                var dateTime = DateTime.Parse(storedData.TimeStamp);
+                var dateTime = DateTime.Parse(received.TimeStamp);
                 dateTime = dateTime.ToLocalTime();
-                msgg.TimeStamp = dateTime.ToString();
-                msgg.User = storedData.User;
-                uu = msgg;
+                msg.TimeStamp = dateTime.ToString();
+                msg.User = received.User;
+                chatMessage = msg;
             }
             else
             {
-                Msg msgg = new Msg()
+                Msg msg = new Msg()
                 {
-                    Id = storedData.Id,
+                    Id = received.Id,
                     MessageType = isApotheekCoach ? TelveDor.Chat.Model.MessageType.ApotheekCoach : IsLink ? TelveDor.Chat.Model.MessageType.Link : TelveDor.Chat.Model.MessageType.String,
-                    Body = storedData.Body,
-                    IsRead = storedData.IsRead
+                    Body = received.Body,
+                    IsRead = received.IsRead
                 };
-                var dateTime1 = DateTime.Parse(storedData.TimeStamp);
-                dateTime1 = dateTime1.ToLocalTime();
-                msgg.TimeStamp = dateTime1.ToString();
-                msgg.User = storedData.User;
-                uu = msgg;
+                var dateTime = DateTime.Parse(received.TimeStamp);
+                dateTime = dateTime.ToLocalTime();
+                msg.TimeStamp = dateTime.ToString();
+                msg.User = received.User;
+                chatMessage = msg;
             }
             // Messages from others are marked read at once when the page is open; the patient's
             // own messages clear the input box.
-            if (uu.User.Id != App.patientDossier.GuidId)
+            if (chatMessage.User.Id != App.patientDossier.GuidId)
             {
-                AddMessage(uu, false);
-                if (!uu.IsRead)
+                AddMessage(chatMessage, false);
+                if (!chatMessage.IsRead)
                 {
                     if (App.IsChatPageOpen)
                     {
-                        chatService.SetMessagesRead(new Guid[] { uu.Id });
+                        chatService.SetMessagesRead(new Guid[] { chatMessage.Id });
                     }
                 }
             }
             else
             {
-                AddMessage(uu, true);
+                AddMessage(chatMessage, true);
             }
         }
 
@@ -771,12 +769,12 @@ namespace welrerio.ViewModels
         {
             List<MessageModel> updatedMessageList;
             updatedMessageList = MessagesList.ToList();
-            var datee = msg.TimeStamp.Split();
+            var timeStampParts = msg.TimeStamp.Split();
             // The date is left out of the label only when its text equals today's date in the same
             // format.
-            var checkTodayDate = datee[0] == System.DateTime.Today.ToString().Split()[0];
+            var isToday = timeStampParts[0] == System.DateTime.Today.ToString().Split()[0];
             // The time is read as a time, so a culture's own 12-hour form is not taken for 24-hour.
-            var lmao = DateTime.Parse(msg.TimeStamp).ToString("hh:mm tt ", System.Globalization.CultureInfo.InvariantCulture);
+            var timeText = DateTime.Parse(msg.TimeStamp).ToString("hh:mm tt ", System.Globalization.CultureInfo.InvariantCulture);
             if (msg.MessageType == TelveDor.Chat.Model.MessageType.File)
             {
                 updatedMessageList.Add(new MessageModel()
@@ -788,7 +786,7 @@ namespace welrerio.ViewModels
                     FileName = msg.FileName,
                     FileLink = msg.FileLink,
                     UserName = msg.User.Name,
-                    TimeStamp = checkTodayDate ? lmao : datee[0] + " " + lmao
+                    TimeStamp = isToday ? timeText : timeStampParts[0] + " " + timeText
                 });
             }
             else if (msg.MessageType == TelveDor.Chat.Model.MessageType.Link)
@@ -801,7 +799,7 @@ namespace welrerio.ViewModels
                     IsOwnerMessage = isOwner,
                     Message = msg.Body,
                     UserName = msg.User.Name,
-                    TimeStamp = checkTodayDate ? lmao : datee[0] + " " + lmao
+                    TimeStamp = isToday ? timeText : timeStampParts[0] + " " + timeText
                 });
             }
             //Message pharmacy
@@ -815,7 +813,7 @@ namespace welrerio.ViewModels
                     IsOwnerMessage = isOwner,
                     Message = msg.Body,
                     UserName = msg.User.Name,
-                    TimeStamp = checkTodayDate ? lmao : datee[0] + " " + lmao
+                    TimeStamp = isToday ? timeText : timeStampParts[0] + " " + timeText
                 };
                 // A coach message with a null body is never added.
                 if (messageModel.Message != null)
@@ -836,7 +834,7 @@ namespace welrerio.ViewModels
                     IsOwnerMessage = isOwner,
                     Message = msg.Body,
                     UserName = msg.User.Name,
-                    TimeStamp = checkTodayDate ? lmao : datee[0] + " " + lmao
+                    TimeStamp = isToday ? timeText : timeStampParts[0] + " " + timeText
                 });
             }
             // A new collection is made on every add, replacing the old one rather than changing it

@@ -126,7 +126,7 @@ namespace welrerio.ViewModels
             Device.BeginInvokeOnMainThread(async () =>
             {
 
-                String OldToken = (String)Preferences.Get("Token", default(string));
+                String OldToken = Preferences.Get("Token", default(string));
                 // A null stored token means this device was never registered; a new token is sent
                 // with OldToken null and is only stored after a successful response, so a failure
                 // retries on the next run.

@@ -90,7 +90,7 @@ namespace welrerio.ViewModels
             if (App.loginMode == Enums.LoginMode.Several)
             {
                 MedicinesList = new ObservableCollection<MedicineLineModel>();
-                bool MedicineFlag = false;
+                bool anyAvailable = false;
                 foreach (MedicineRequestLine medicine in App.patientDossier.MedicineLines)
                 {
                     bool isAvailable;
@@ -98,7 +98,7 @@ namespace welrerio.ViewModels
                     isAvailable = medicine.Status == MedicineRequestLineStatus.Stopped ? false : true;
                     if (isAvailable)
                     {
-                        MedicineFlag = true;
+                        anyAvailable = true;
                     }
                     if (medicine.Status == MedicineRequestLineStatus.AvailableProActive || 
                         medicine.Status == MedicineRequestLineStatus.RequestedProActive || medicine.Status == MedicineRequestLineStatus.Requested)
@@ -124,7 +124,7 @@ namespace welrerio.ViewModels
                     // A line starts unchecked; the default or saved selection below checks it.
                     MedicinesList.Add(new MedicineLineModel(medicine, false));
                 }
-                if (MedicineFlag)
+                if (anyAvailable)
                 {
                     PlaceOrderFlag = true;
                 }
@@ -168,7 +168,7 @@ namespace welrerio.ViewModels
             // Overwrites the += 60 above; the final height is 55 per row including the delivery
             // row, e.g. 3 rows give 165.
             LocationStackHeight = PickupLocationsList.Count * 55;
-            updateSelectedPharamacy(SelectedIndex);
+            updateSelectedPharmacy(SelectedIndex);
             // Default checking only applies when no saved row selection exists; a saved selection,
             // even one cleared to empty, takes precedence.
             if(App.loginMode == Enums.LoginMode.Several && App.AppData.Setting.MedicinesCheckedByDefault && !Xamarin.Essentials.Preferences.ContainsKey("SelectedMedicineRows"))
@@ -190,10 +190,10 @@ namespace welrerio.ViewModels
             else if(App.loginMode == Enums.LoginMode.Several && Preferences.ContainsKey("SelectedMedicineRows"))
             {
                 // get all the selected rows from main page
-                string temp = Preferences.Get("SelectedMedicineRows", default(string));
-                if (!String.IsNullOrEmpty(temp))
+                string savedRows = Preferences.Get("SelectedMedicineRows", default(string));
+                if (!String.IsNullOrEmpty(savedRows))
                 {
-                    String[] array = temp.Split('|');
+                    String[] rowIndices = savedRows.Split('|');
                     // Unavailable rows are counted too so that SelectedIndexCount can equal Count
                     // when every available row is picked, e.g. 4 rows, 1 stopped, 3 saved gives 4.
                     for (int i = 0; i < MedicinesList.Count; i++)
@@ -202,11 +202,11 @@ namespace welrerio.ViewModels
                         {
                             SelectedIndexCount++;
                         }
-                        for (int j = 0; j < array.Length; j++)
+                        for (int j = 0; j < rowIndices.Length; j++)
                         {
                             // Int32.Parse throws on a non-numeric entry; indices refer to row
                             // positions, so they go stale if the medicine list order changes.
-                            if (i == Int32.Parse(array[j]))
+                            if (i == Int32.Parse(rowIndices[j]))
                             {
                                 MedicinesList[i].IsSelected = true;
                                 SelectedIndexCount++;
@@ -237,7 +237,7 @@ namespace welrerio.ViewModels
             MedicinesList[index].IsSelected = !MedicinesList[index].IsSelected;
 
             // Check allSelected
-            bool flag = true;
+            bool allSelected = true;
             String ids = String.Empty;
             int i = 0;
 
@@ -245,7 +245,7 @@ namespace welrerio.ViewModels
             {
                 if (item.IsAvailable && !item.IsSelected)
                 {
-                    flag = false;
+                    allSelected = false;
                 }
                 
                 if(item.IsSelected)
@@ -262,7 +262,7 @@ namespace welrerio.ViewModels
                 }
                 i++;
             }
-            AllSelected = flag;
+            AllSelected = allSelected;
 
             if (ids.Length > 0)
             {
@@ -276,7 +276,7 @@ namespace welrerio.ViewModels
             }
         }
 
-        public void updateSelectedPharamacy(int index)
+        public void updateSelectedPharmacy(int index)
         {
             for (int i = 0; i < PickupLocationsList.Count; i++)
             {
@@ -313,18 +313,18 @@ namespace welrerio.ViewModels
                 else
                 {
                     // Select All
-                    string temp = "";
+                    string selectedRows = "";
                     for (int i = 0; i < MedicinesList.Count; i++)
                     {
                         if (MedicinesList[i].IsAvailable)
                         {
-                            if (!String.IsNullOrEmpty(temp))
+                            if (!String.IsNullOrEmpty(selectedRows))
                             {
-                                temp += "|" + i;
+                                selectedRows += "|" + i;
                             }
                             else
                             {
-                                temp = i+"";
+                                selectedRows = i+"";
                             }
                             MedicinesList[i].IsSelected = true;
                         }
@@ -337,7 +337,7 @@ namespace welrerio.ViewModels
                     // counts them.
                     SelectedIndexCount = MedicinesList.Count;
                     AllSelected = true;
-                    Preferences.Set("SelectedMedicineRows", temp);
+                    Preferences.Set("SelectedMedicineRows", selectedRows);
                 }
 
             }
@@ -372,14 +372,14 @@ namespace welrerio.ViewModels
         public void UpdateMedicineList()
         {
             MedicinesList = new ObservableCollection<MedicineLineModel>();
-            bool MedicineFlag = false;
+            bool anyAvailable = false;
             foreach (MedicineRequestLine medicine in App.patientDossier.MedicineLines)
             {
                 bool isAvailable;
                 isAvailable = medicine.Status == MedicineRequestLineStatus.Stopped ? false : true;
                 if (isAvailable)
                 {
-                    MedicineFlag = true;
+                    anyAvailable = true;
                 }
                 if (medicine.Status == MedicineRequestLineStatus.AvailableProActive ||
                     medicine.Status == MedicineRequestLineStatus.RequestedProActive || medicine.Status == MedicineRequestLineStatus.Requested)
@@ -404,7 +404,7 @@ namespace welrerio.ViewModels
                 }
                 MedicinesList.Add(new MedicineLineModel(medicine, isAvailable));
             }
-            if (MedicineFlag)
+            if (anyAvailable)
             {
                 PlaceOrderFlag = true;
             }
@@ -425,12 +425,12 @@ namespace welrerio.ViewModels
             }
             else
             {
-                bool isOnline = false;
+                bool isDelivery = false;
                 // Delivery is only requested when the pharmacy offers it and its appended last row
                 // is selected.
                 if (App.AppData.Pharmacy.DeliveryPossible && SelectedIndex == _pickupLocations.Count - 1)
                 {
-                    isOnline = true;
+                    isDelivery = true;
                 }
 
                 AddRequest addRequest = new AddRequest
@@ -439,7 +439,7 @@ namespace welrerio.ViewModels
                     repeatNumber = App.repeatNumber,
                     birthYear = App.birthYear,
                     locationNumber = _pickupLocations[PickupLocationsList.Count > SelectedIndex ? SelectedIndex : 0].LocationNumber,
-                    deliver = isOnline,
+                    deliver = isDelivery,
                     remarks = Xamarin.Essentials.Preferences.Get("SingleOrderRemark", "")
                 };
                 IsBusy = true;
@@ -458,24 +458,24 @@ namespace welrerio.ViewModels
             }
             else
             {
-                bool isOnline = false;
+                bool isDelivery = false;
                 if (App.AppData.Pharmacy.DeliveryPossible && SelectedIndex == _pickupLocations.Count - 1)
                 {
-                    isOnline = true;
+                    isDelivery = true;
                 }
-                var noteList = new List<AddRequest>();
+                var requests = new List<AddRequest>();
                 foreach (MedicineLineModel item in MedicinesList)
                 {
                     if (item.IsSelected)
                     {
-                        noteList.Add(
+                        requests.Add(
                             new AddRequest
                             {
                                 pharmacyNumber = App.AppData.Pharmacy.RelationNumber,
                                 repeatNumber = item.RepeatNumber,
                                 birthYear = App.birthYear,
                                 locationNumber = _pickupLocations[PickupLocationsList.Count > SelectedIndex ? SelectedIndex : 0].LocationNumber,
-                                deliver = isOnline,
+                                deliver = isDelivery,
                                 remarks = !String.IsNullOrEmpty(item.Remarks) ? item.Remarks : Xamarin.Essentials.Preferences.Get(item.MedicineName, "")
                             });
                             // The stored remark is cleared once it has been copied into a request,
@@ -486,13 +486,13 @@ namespace welrerio.ViewModels
 
                 // With nothing selected no request is sent and ResultSeveral is reset to null so
                 // callers can tell.
-                if(noteList.Count == 0){
+                if(requests.Count == 0){
                     await Application.Current.MainPage.DisplayAlert("", AppLanguage.selected_medicine_alert, AppLanguage.okay);
                     App.ResultSeveral = null;
                 }
                 else
                 {
-                    App.ResultSeveral = await App.WelrerioService.Pharmacy.RequestMedicine(noteList);
+                    App.ResultSeveral = await App.WelrerioService.Pharmacy.RequestMedicine(requests);
                 }
             }
         }

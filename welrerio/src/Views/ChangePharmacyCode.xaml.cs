@@ -29,7 +29,7 @@ namespace welrerio.Views
                 MainColumn.Width = new GridLength(120, GridUnitType.Star);
                 MainStackLayout.Margin = new Thickness(-7, 0, 0, 0);
             }
-            else if ((Device.Idiom == TargetIdiom.Tablet) && (Device.RuntimePlatform == "iOS"))
+            else if ((Device.Idiom == TargetIdiom.Tablet) && (Device.RuntimePlatform == Device.iOS))
             {
                 MainColumn.Width = new GridLength(77, GridUnitType.Star);
                 SidebarColumn.Width = new GridLength(23, GridUnitType.Star);
@@ -52,8 +52,7 @@ namespace welrerio.Views
             IndicatorSL.IsVisible = true;
             // Only reports whether a network is present; a server failure still lands in the catch
             // below.
-            bool isConnected = CrossConnectivity.Current.IsConnected;
-            if (!isConnected)
+            if (!CrossConnectivity.Current.IsConnected)
             {
                 await Application.Current.MainPage.DisplayAlert("", AppLanguage.no_internet_alert, AppLanguage.okay);
                 Indicator.IsRunning = false;

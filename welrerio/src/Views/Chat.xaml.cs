@@ -30,7 +30,7 @@ namespace welrerio.Views
             }
             else
             {
-                if (Device.Idiom == TargetIdiom.Tablet && Device.RuntimePlatform == "iOS")
+                if (Device.Idiom == TargetIdiom.Tablet && Device.RuntimePlatform == Device.iOS)
                 {
                     MainColumn.Width = new GridLength(77, GridUnitType.Star);
                     SidebarColumn.Width = new GridLength(23, GridUnitType.Star);
@@ -50,7 +50,7 @@ namespace welrerio.Views
 
             var safeArea = On<Xamarin.Forms.PlatformConfiguration.iOS>().SafeAreaInsets();
 
-            if (Xamarin.Forms.Device.RuntimePlatform == "iOS")
+            if (Xamarin.Forms.Device.RuntimePlatform == Device.iOS)
             {
                 // On iOS the bar's top padding follows the safe-area inset, so it clears the notch
                 // or status bar.
@@ -121,8 +121,7 @@ namespace welrerio.Views
                 Preferences.Remove("Bsn");
                 // After the details are entered the form opens the chat, not the pharmacy selection.
                 Preferences.Set("IsChatClicked", "true");
-                var nav = new Xamarin.Forms.NavigationPage(new RepeatPrescription());
-                App.Current.MainPage = nav;
+                App.Current.MainPage = new Xamarin.Forms.NavigationPage(new RepeatPrescription());
 
                 Device.BeginInvokeOnMainThread(async () => {
                     await Navigation.PopAsync(false);

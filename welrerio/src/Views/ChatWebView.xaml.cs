@@ -30,7 +30,7 @@ namespace welrerio.Views
                 MainStackLayout.Margin = new Thickness(-7, 0, 0, 0);
             }
             else
-            if (Device.Idiom == TargetIdiom.Tablet && Device.RuntimePlatform == "iOS")
+            if (Device.Idiom == TargetIdiom.Tablet && Device.RuntimePlatform == Device.iOS)
             {
                 MainColumn.Width = new GridLength(77, GridUnitType.Star);
                 SidebarColumn.Width = new GridLength(23, GridUnitType.Star);
@@ -48,7 +48,7 @@ namespace welrerio.Views
             // The safe area is read through the iOS platform configuration. The padding offsets
             // differ per platform.
             var safeInsets = this.On<iOS>().SafeAreaInsets();
-            if (Device.RuntimePlatform == "iOS")
+            if (Device.RuntimePlatform == Device.iOS)
                 NavBar.SetTopPadding(safeInsets.Top - 2);
             else
                 NavBar.SetTopPadding(safeInsets.Top + 8);

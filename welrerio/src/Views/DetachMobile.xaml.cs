@@ -48,8 +48,7 @@ namespace welrerio.Views
             // Safe-area insets are iOS-specific; the nav bar adds 5 units below the top inset so
             // it clears the notch.
             var safeInsets = Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.SafeAreaInsets(On<iOS>());
-            var top = safeInsets.Top;
-            NavBar.SetTopPadding(top + 5);
+            NavBar.SetTopPadding(safeInsets.Top + 5);
 
             SideBar.UpdateNotificationCount();
         }

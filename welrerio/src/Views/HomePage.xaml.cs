@@ -15,7 +15,7 @@ using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms.Xaml;
 using welrerio.Views;
-using Memail = Xamarin.Essentials;
+using Essentials = Xamarin.Essentials;
 using Newtonsoft.Json.Serialization;
 
 namespace welrerio.Views

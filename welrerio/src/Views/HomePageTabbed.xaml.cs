@@ -1,5 +1,6 @@
 using FFImageLoading.Forms;
 using welrerio.Controls;
+using welrerio.Theme;
 using System;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
@@ -88,12 +89,12 @@ namespace welrerio.Views
             if (HoursExpander.IsExpanded)
             {
                 OpeningBoxView.HeightRequest = 0;
-                DropDown.Text = "\uF106";
+                DropDown.Text = FontIcons.DropUp;
             }
             else
             {
                 OpeningBoxView.HeightRequest = 1;
-                DropDown.Text = "\uF107";
+                DropDown.Text = FontIcons.DropDown;
             }
         }
 

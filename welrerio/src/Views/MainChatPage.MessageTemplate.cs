@@ -1,4 +1,5 @@
 using welrerio.Resources;
+using welrerio.Theme;
 using welrerio.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -14,7 +15,9 @@ namespace welrerio.Views
         DataTemplate LoadDataTemplate()
         {
             // Root Layout
-            var loadXaml = new DataTemplate(() =>
+            // Only the template is returned here; no views exist until the list asks the template
+            // for a cell.
+            return new DataTemplate(() =>
             {
                 var gridRootCell = new ViewCell();
                 // Each cell gets its own name scope so that registering "FileLink" further down
@@ -79,9 +82,6 @@ namespace welrerio.Views
                 selfUserMessage.SetBinding(Label.TextProperty, "Message");
                 selfUserContent.Children.Add(selfUserMessage);
 
-                const string sentIcon = "\uF00C";
-                const string readIcon = "\uF560";
-
                 var selfUserFileName = new Label
                 {
                     TextDecorations = TextDecorations.Underline
@@ -120,7 +120,7 @@ namespace welrerio.Views
                 // Binding to a constant source makes the text the glyph itself. The IconLabelSolid
                 // style is what supplies the icon font, so without it the glyph would not render
                 // as an icon.
-                selfUserSentIcon.SetBinding(Label.TextProperty, new Binding(".", source: sentIcon));
+                selfUserSentIcon.SetBinding(Label.TextProperty, new Binding(".", source: FontIcons.SingleTick));
                 selfUserSentIcon.SetDynamicResource(StyleProperty, "IconLabelSolid");
                 selfUserStatusStack.Children.Add(selfUserSentIcon);
 
@@ -134,7 +134,7 @@ namespace welrerio.Views
                     HorizontalOptions = LayoutOptions.Start
                 };
                 selfUserReadIcon.SetBinding(IsVisibleProperty, "IsRead");
-                selfUserReadIcon.SetBinding(Label.TextProperty, new Binding(".", source: readIcon));
+                selfUserReadIcon.SetBinding(Label.TextProperty, new Binding(".", source: FontIcons.DoubleTick));
                 selfUserReadIcon.SetDynamicResource(StyleProperty, "IconLabelSolid");
                 selfUserStatusStack.Children.Add(selfUserReadIcon);
 
@@ -285,7 +285,7 @@ namespace welrerio.Views
                     FontFamily = Application.Current.Resources["Lato"] as string,
                     HeightRequest = 50,
                     FontSize = 16,
-                    TextColor = new Color(1, 1, 1, 1),
+                    TextColor = Color.White,
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     CornerRadius = 5,
                     TextTransform = TextTransform.None
@@ -338,10 +338,6 @@ namespace welrerio.Views
                 gridRootCell.View = gridRoot;
                 return gridRootCell;
             });
-
-            // Only the template is returned here; no views exist until the list asks the template
-            // for a cell.
-            return loadXaml;
         }
     }
 }

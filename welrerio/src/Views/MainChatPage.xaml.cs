@@ -4,6 +4,7 @@ using welrerio.Controls;
 using welrerio.Resources;
 using welrerio.APIServices.Models;
 using welrerio.APIServices.WebServices;
+using welrerio.Theme;
 using welrerio.ViewModels;
 using Rg.Plugins.Popup.Pages;
 using System;
@@ -60,7 +61,7 @@ namespace welrerio.Views
                 MainColumn.Width = new GridLength(120, GridUnitType.Star);
                 MainStackLayout.Margin = new Thickness(-7, 0, 0, 0);
             }
-            else if (Device.RuntimePlatform == "iOS")
+            else if (Device.RuntimePlatform == Device.iOS)
             {
                 MainColumn.Width = new GridLength(77, GridUnitType.Star);
                 SidebarColumn.Width = new GridLength(23, GridUnitType.Star);
@@ -72,7 +73,7 @@ namespace welrerio.Views
             base.OnAppearing();
             // Read receipts go out only while the page is open; the reload marks what came in meanwhile.
             App.IsChatPageOpen = true;
-            viewModel.GetChatHistoty();
+            viewModel.GetChatHistory();
         }
 
         protected override void OnDisappearing()
@@ -200,7 +201,7 @@ namespace welrerio.Views
                 HorizontalOptions = LayoutOptions.Start
             };
 
-            var statusIcon = CreateIconLabel("\uF111", LayoutOptions.Start);
+            var statusIcon = CreateIconLabel(FontIcons.Status, LayoutOptions.Start);
             statusIcon.WidthRequest = 12;
             statusIcon.HeightRequest = 12;
             statusIcon.FontSize = 12;
@@ -231,7 +232,7 @@ namespace welrerio.Views
             };
             AddTapHandler(downloadStack, DownloadChatHistoryTapped);
 
-            var downloadIcon = CreateIconLabel("\uF019", LayoutOptions.End);
+            var downloadIcon = CreateIconLabel(FontIcons.Download, LayoutOptions.End);
             downloadIcon.WidthRequest = 20;
             downloadIcon.HeightRequest = 20;
             downloadIcon.TextColor = Color.Black;
@@ -279,7 +280,7 @@ namespace welrerio.Views
                 Padding = 15
             };
 
-            var pharmacyIcon = CreateIconLabel("\uF500", LayoutOptions.Start);
+            var pharmacyIcon = CreateIconLabel(FontIcons.Profile, LayoutOptions.Start);
             pharmacyIcon.WidthRequest = 30;
             pharmacyIcon.HeightRequest = 20;
             pharmacyIcon.TextColor = Color.Black;
@@ -377,7 +378,7 @@ namespace welrerio.Views
             Grid.SetRow(EntryStack, 1);
             AddTapHandler(EntryStack, TapGestureRecognizer_Tapped);
 
-            var attachIcon = CreateIconLabel("\uF0C6", LayoutOptions.Start);
+            var attachIcon = CreateIconLabel(FontIcons.Attach, LayoutOptions.Start);
             attachIcon.SetBinding(Label.TextColorProperty, new Binding("SendIconColor"));
             AddTapHandler(attachIcon, AttachButtonClicked);
             EntryStack.Children.Add(attachIcon);
@@ -391,7 +392,7 @@ namespace welrerio.Views
             messageEntry.SetBinding(Entry.TextProperty, new Binding("Message", BindingMode.TwoWay));
             EntryStack.Children.Add(messageEntry);
 
-            var sendIcon = CreateIconLabel("\uF1D8", LayoutOptions.End);
+            var sendIcon = CreateIconLabel(FontIcons.Send, LayoutOptions.End);
             sendIcon.SetBinding(Label.TextColorProperty, new Binding("SendIconColor"));
             EntryStack.Children.Add(sendIcon);
             messageGrid.Children.Add(EntryStack);
@@ -429,7 +430,7 @@ namespace welrerio.Views
             };
             Grid.SetRow(UploadStack, 1);
 
-            var cancelIcon = CreateIconLabel("\uF00D", LayoutOptions.Start);
+            var cancelIcon = CreateIconLabel(FontIcons.Cross, LayoutOptions.Start);
             cancelIcon.HeightRequest = 40;
             cancelIcon.WidthRequest = 40;
             cancelIcon.VerticalTextAlignment = TextAlignment.Center;
@@ -445,7 +446,7 @@ namespace welrerio.Views
             FileDetails.Children.Add(FileSize);
             UploadStack.Children.Add(FileDetails);
 
-            UploadButton = CreateIconLabel("\uF062", LayoutOptions.End);
+            UploadButton = CreateIconLabel(FontIcons.Upload, LayoutOptions.End);
             UploadButton.HorizontalTextAlignment = TextAlignment.Center;
             UploadButton.VerticalTextAlignment = TextAlignment.Center;
             UploadButton.HeightRequest = 40;

@@ -26,7 +26,7 @@ namespace welrerio.Views
         public string timeSlot;
         public string slotId;
 
-        List<string> slotsIndexes;
+        List<string> slotIds;
 
         GetSlotsModel SlotsInformation;
 
@@ -43,7 +43,7 @@ namespace welrerio.Views
                 MainColumn.Width = new GridLength(120, GridUnitType.Star);
                 MainStackLayout.Margin = new Thickness(-7.0, 0.0, 0.0, 0.0);
 
-            } else if(Device.Idiom == TargetIdiom.Tablet && Device.RuntimePlatform == "iOS")
+            } else if(Device.Idiom == TargetIdiom.Tablet && Device.RuntimePlatform == Device.iOS)
             {
                 MainColumn.Width = new GridLength(77, GridUnitType.Star);
                 SidebarColumn.Width = new GridLength(23, GridUnitType.Star);
@@ -174,10 +174,10 @@ namespace welrerio.Views
 
             // Runs on every selection change. Guards against an index of -1 (nothing selected) and
             // against an index outside the id list built for the current day.
-            if (selectedSlot < 0 || slotsIndexes == null || selectedSlot >= slotsIndexes.Count)
+            if (selectedSlot < 0 || slotIds == null || selectedSlot >= slotIds.Count)
                 return;
 
-            slotId = slotsIndexes[selectedSlot];
+            slotId = slotIds[selectedSlot];
 
         }
 
@@ -215,7 +215,7 @@ namespace welrerio.Views
         void UpdateTimePicker()
         {
             List<String> list = new List<String>();
-            slotsIndexes = new List<String>();
+            slotIds = new List<String>();
             slotId = null;
 
             foreach (DoctorsSlots doctor in SlotsInformation.DoctorsSlots)
@@ -229,7 +229,7 @@ namespace welrerio.Views
                             foreach (Slots s in d.slots)
                             {
                                 list.Add(s.time);
-                                slotsIndexes.Add(s.id);
+                                slotIds.Add(s.id);
                             }
                             break;
                         }

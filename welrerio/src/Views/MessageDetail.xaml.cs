@@ -14,9 +14,7 @@ namespace welrerio.Views
             NavBar.HideNotificationButton = true;
             NavBar.HideSignOutButton = true;
             TitleLabel.Text = message.Title;
-            // The Content label's generated field hides the page's own Content property, so this
-            // sets the label's text, not the page body.
-            Content.Text = message.Content;
+            ContentLabel.Text = message.Content;
             SideBar.updateSelected(3);
             if (Device.Idiom != TargetIdiom.Tablet)
             {
@@ -25,7 +23,7 @@ namespace welrerio.Views
                 MainColumn.Width = new GridLength(120, GridUnitType.Star);
                 MainStackLayout.Margin = new Thickness(-7, 0, 0, 0);
             }
-            else if (Device.Idiom == TargetIdiom.Tablet && (Device.RuntimePlatform == "iOS"))
+            else if (Device.Idiom == TargetIdiom.Tablet && (Device.RuntimePlatform == Device.iOS))
             {
                 // On iOS tablets the sidebar gets 23% and the main column 77%, instead of the
                 // 15%/85% set in the XAML.

@@ -25,7 +25,7 @@ namespace welrerio.Views
                 MainColumn.Width = new GridLength(120, GridUnitType.Star);
                 MainStackLayout.Margin = new Thickness(-7, 0, 0, 0);
             }
-            else if (Device.Idiom == TargetIdiom.Tablet && Device.RuntimePlatform == "iOS")
+            else if (Device.Idiom == TargetIdiom.Tablet && Device.RuntimePlatform == Device.iOS)
             {
 
                 MainColumn.Width = new GridLength(77, GridUnitType.Star);
@@ -44,10 +44,7 @@ namespace welrerio.Views
         /// </summary>
         private async void ReadMessage(object sender, EventArgs e)
         {
-            var ViewCell = (ViewCell)sender;
-            var Message = ViewCell.BindingContext;
-
-            Message TappedMessage = (Message)Message;
+            Message TappedMessage = (Message)((ViewCell)sender).BindingContext;
             int index = App.MessageList.IndexOf(TappedMessage);
 
             // Lowered only for a message that was still unread.
@@ -74,8 +71,7 @@ namespace welrerio.Views
                 await App.WelrerioService.Pharmacy.ReadMessage(App.MessageList[index].Id);
             }
 
-            Page DetailNotification = new MessageDetail(App.MessageList[index]);
-            await Navigation.PushAsync(DetailNotification, false);
+            await Navigation.PushAsync(new MessageDetail(App.MessageList[index]), false);
         }
 
         protected override void OnAppearing()

@@ -15,7 +15,7 @@ namespace welrerio.Views
     {
         APIServices.Models.LocationModel SelectedLocation;
         welrerio.model.AddRequestResult Result;
-        public OrderConfirmation(APIServices.Models.LocationModel PharmacyLocation, model.AddRequestResult result, bool OrderType)
+        public OrderConfirmation(APIServices.Models.LocationModel PharmacyLocation, model.AddRequestResult result, bool isDelivery)
         {
             InitializeComponent();
             SideBar.updateSelected(2);
@@ -26,7 +26,7 @@ namespace welrerio.Views
                 MainColumn.Width = new GridLength(120, GridUnitType.Star);
                 MainStackLayout.Margin = new Thickness(-7, 0, 0, 0);
             }
-            else if (Device.Idiom == TargetIdiom.Tablet && Device.RuntimePlatform == "iOS")
+            else if (Device.Idiom == TargetIdiom.Tablet && Device.RuntimePlatform == Device.iOS)
             {
                 MainColumn.Width = new GridLength(77, GridUnitType.Star);
                 SidebarColumn.Width = new GridLength(23, GridUnitType.Star);
@@ -50,7 +50,7 @@ namespace welrerio.Views
             AddressLabel2.Text = PharmacyLocation.ZipCode + ", " + PharmacyLocation.City;
             // Pickup details are hidden only when the order type flag is set and the pharmacy
             // offers delivery; otherwise they stay visible.
-            if (OrderType && App.AppData.Pharmacy.DeliveryPossible)
+            if (isDelivery && App.AppData.Pharmacy.DeliveryPossible)
             {
                 PickupDetails.IsVisible = false;
 
@@ -58,12 +58,12 @@ namespace welrerio.Views
 
             // nl-AanvraagBedankt
             string key = "nl-AanvraagBedankt";
-            string BedankMessage = "";
+            string thankYouMessage = "";
             // The configured message is used only when the resource table exists and holds this
             // key; otherwise the built-in text below is assembled.
-            string r = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(key) ? App.AppData.Setting.ResourceStrings[key] : null;
+            string configuredMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(key) ? App.AppData.Setting.ResourceStrings[key] : null;
 
-            if (r == null)
+            if (configuredMessage == null)
             {
                 SuccessMessage.Text = welrerio.Resources.AppLanguage.your_prescription + " ";
 
@@ -146,15 +146,15 @@ namespace welrerio.Views
                     // Each placeholder in the configured message is replaced with the joined
                     // values, for example "{medicijnnaam}" with "A, B" when two accepted items are
                     // named A and B; the three lists stay in the same item order.
-                    BedankMessage = BedankMessage + r.Replace("{medicijnnaam}", medicineName)
+                    thankYouMessage = thankYouMessage + configuredMessage.Replace("{medicijnnaam}", medicineName)
                                                                                     .Replace("{aanvraagdatum}", medicineDate)
                                                                                     .Replace("{herhaalnummer}", repeatnumber) + "\n\n";
                 }
 
                 // Line-break tags are removed rather than converted, because the label shows plain
                 // text; the "\n\n" added above stays.
-                BedankMessage = BedankMessage.Replace("<br/>", "").Replace("<br>", "");
-                SuccessMessage.Text = BedankMessage;
+                thankYouMessage = thankYouMessage.Replace("<br/>", "").Replace("<br>", "");
+                SuccessMessage.Text = thankYouMessage;
             }
         }
 

@@ -66,7 +66,7 @@ namespace welrerio.Views
             // Relies on each digit entry being a direct child of the horizontal StackLayout
             // holding exactly the four entries in order.
             list = (currentEntry.Parent as StackLayout).Children;
-            int currentIndex = list.IndexOf((View)currentEntry);
+            int currentIndex = list.IndexOf(currentEntry);
             // Wraps to 0 past the last child; only index 3 reaches the wrap, and it is skipped
             // below.
             int indexToSet = (currentIndex + 1) >= list.Count ? 0 : currentIndex + 1;

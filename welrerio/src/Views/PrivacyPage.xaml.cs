@@ -19,7 +19,7 @@ namespace welrerio.Views
                 this.MainColumn.Width = new GridLength(120, GridUnitType.Star);
                 this.MainStackLayout.Margin = new Thickness(-7, 0, 0, 0);
             }
-            else if (Device.Idiom == TargetIdiom.Tablet && Device.RuntimePlatform == "iOS")
+            else if (Device.Idiom == TargetIdiom.Tablet && Device.RuntimePlatform == Device.iOS)
             {
                 this.MainColumn.Width = new GridLength(77, GridUnitType.Star);
                 this.SidebarColumn.Width = new GridLength(23, GridUnitType.Star);

@@ -105,7 +105,7 @@ namespace welrerio.Views
                 SeveralMedicationButton.BackgroundColor = Color.FromHex("00000000");
                 SingleMedicationButton.BackgroundColor = (Color)Application.Current.Resources["ThemeColor"];
                 SeveralMedicationButton.TextColor = (Color)Application.Current.Resources["ThemeColor"];
-                SingleMedicationButton.TextColor = Color.FromHex("#fff");
+                SingleMedicationButton.TextColor = Color.White;
             });
         }
 
@@ -130,7 +130,7 @@ namespace welrerio.Views
                 SingleMedicationButton.BackgroundColor = Color.FromHex("#00000000");
                 SeveralMedicationButton.BackgroundColor = (Color)Application.Current.Resources["ThemeColor"];
                 SingleMedicationButton.TextColor = (Color)Application.Current.Resources["ThemeColor"];
-                SeveralMedicationButton.TextColor = Color.FromHex("#fff");
+                SeveralMedicationButton.TextColor = Color.White;
             });
         }
 
@@ -177,7 +177,7 @@ namespace welrerio.Views
                     var response = await App.WelrerioService.Pharmacy.requestMedicineSingle(long.Parse(App.PharmacyCode), long.Parse(repeatNumberEntrySingle.Text), int.Parse(BirthYearText));
                     // A status of 0 is treated as a successful check; anything else, including a
                     // null response, keeps the user on this page.
-                    if (response != null && response.Status == 0)
+                    if (response != null && response.Status == welrerio.model.BsnLoginCmdResultStatus.Succesvol)
                     {
                         App.loginMode = Enums.LoginMode.Single;
                         App.repeatNumber = long.Parse(repeatNumberEntrySingle.Text);

@@ -1,5 +1,6 @@
 using welrerio.Controls;
 using welrerio.Resources;
+using welrerio.Theme;
 using welrerio.ViewModels;
 using System;
 using System.Linq;
@@ -15,16 +16,16 @@ namespace welrerio.Views
         private SideBar SideBar;
         private StackLayout MainStackLayout;
         private NavigationBar NavBar;
-        private StackLayout SelectAllMedcineHeader;
-        private Label ClickIcon;
-        private Label ClickIcon1;
+        private StackLayout SelectAllMedicineHeader;
+        private Label MedicinesToggleIcon;
+        private Label LocationsToggleIcon;
         private ListView Medicines;
         private ListView Locations;
         private StackLayout DeliveryHeader;
         private StackLayout PickupHeader;
         private Label PickupHeading;
-        private Label PharmacySelected;
-        private Label PharmacySelected2;
+        private Label DeliveryPharmacyName;
+        private Label PickupPharmacyName;
         private StackLayout CommentSection;
         private Editor Comment;
         private Label WordCount;
@@ -79,7 +80,7 @@ namespace welrerio.Views
             var scrollView = new ScrollView();
             var contentLayout = new StackLayout { Spacing = 0 };
 
-            SelectAllMedcineHeader = new StackLayout
+            SelectAllMedicineHeader = new StackLayout
             {
                 BackgroundColor = (Color)Application.Current.Resources["ThemeBackgroundColor"],
                 Orientation = StackOrientation.Horizontal,
@@ -102,7 +103,7 @@ namespace welrerio.Views
                 WidthRequest = 20,
                 MinimumHeightRequest = 20
             };
-            uncheckedIcon.SetBinding(Label.TextProperty, new Binding(".", source: "\uF111"));
+            uncheckedIcon.SetBinding(Label.TextProperty, new Binding(".", source: FontIcons.UnCheckedButton));
             uncheckedIcon.SetDynamicResource(StyleProperty, "IconLabelRegular");
             checkGrid.Children.Add(uncheckedIcon);
 
@@ -113,7 +114,7 @@ namespace welrerio.Views
                 WidthRequest = 20,
                 MinimumHeightRequest = 20
             };
-            checkedIcon.SetBinding(Label.TextProperty, new Binding(".", source: "\uF192"));
+            checkedIcon.SetBinding(Label.TextProperty, new Binding(".", source: FontIcons.CheckedButton));
             checkedIcon.SetBinding(IsVisibleProperty, "AllSelected");
             checkedIcon.SetDynamicResource(StyleProperty, "IconLabelSolid");
             checkGrid.Children.Add(checkedIcon);
@@ -130,9 +131,9 @@ namespace welrerio.Views
             selectAllLabel.SetDynamicResource(StyleProperty, "MainLabel");
             selectAllLayout.Children.Add(selectAllLabel);
 
-            SelectAllMedcineHeader.Children.Add(selectAllLayout);
+            SelectAllMedicineHeader.Children.Add(selectAllLayout);
 
-            ClickIcon = new Label
+            MedicinesToggleIcon = new Label
             {
                 FontSize = 16,
                 HorizontalOptions = LayoutOptions.EndAndExpand,
@@ -140,14 +141,14 @@ namespace welrerio.Views
                 TextColor = Color.FromHex("#9098B1"),
                 Padding = new Thickness(15, 5)
             };
-            ClickIcon.SetBinding(Label.TextProperty, new Binding(".", source: "\uF106"));
-            ClickIcon.SetDynamicResource(StyleProperty, "IconLabelSolid");
+            MedicinesToggleIcon.SetBinding(Label.TextProperty, new Binding(".", source: FontIcons.DropUp));
+            MedicinesToggleIcon.SetDynamicResource(StyleProperty, "IconLabelSolid");
             var selectDrugsTap = new TapGestureRecognizer();
             selectDrugsTap.Tapped += SelectDrugsTapped;
-            ClickIcon.GestureRecognizers.Add(selectDrugsTap);
-            SelectAllMedcineHeader.Children.Add(ClickIcon);
+            MedicinesToggleIcon.GestureRecognizers.Add(selectDrugsTap);
+            SelectAllMedicineHeader.Children.Add(MedicinesToggleIcon);
 
-            contentLayout.Children.Add(SelectAllMedcineHeader);
+            contentLayout.Children.Add(SelectAllMedicineHeader);
 
             Medicines = new ListView
             {
@@ -181,10 +182,10 @@ namespace welrerio.Views
             deliveryLabel.SetDynamicResource(StyleProperty, "MainLabel");
             deliveryTextLayout.Children.Add(deliveryLabel);
 
-            PharmacySelected = new Label();
-            PharmacySelected.SetBinding(Label.TextProperty, "SelectedPharmacyName");
-            PharmacySelected.SetDynamicResource(StyleProperty, "readOnlyLabel");
-            deliveryTextLayout.Children.Add(PharmacySelected);
+            DeliveryPharmacyName = new Label();
+            DeliveryPharmacyName.SetBinding(Label.TextProperty, "SelectedPharmacyName");
+            DeliveryPharmacyName.SetDynamicResource(StyleProperty, "readOnlyLabel");
+            deliveryTextLayout.Children.Add(DeliveryPharmacyName);
 
             DeliveryHeader.Children.Add(deliveryTextLayout);
 
@@ -195,7 +196,7 @@ namespace welrerio.Views
                 TextColor = Color.FromHex("#9098B1"),
                 Padding = new Thickness(10, 0)
             };
-            deliveryIcon.SetBinding(Label.TextProperty, new Binding(".", source: "\uF107"));
+            deliveryIcon.SetBinding(Label.TextProperty, new Binding(".", source: FontIcons.DropDown));
             deliveryIcon.SetDynamicResource(StyleProperty, "IconLabelSolid");
             var deliveryTap = new TapGestureRecognizer();
             deliveryTap.Tapped += DeliveryHeaderTapped;
@@ -219,14 +220,14 @@ namespace welrerio.Views
             PickupHeading.SetDynamicResource(StyleProperty, "MainLabel");
             pickupTextLayout.Children.Add(PickupHeading);
 
-            PharmacySelected2 = new Label();
-            PharmacySelected2.SetBinding(Label.TextProperty, "SelectedPharmacyName");
-            PharmacySelected2.SetDynamicResource(StyleProperty, "readOnlyLabel");
-            pickupTextLayout.Children.Add(PharmacySelected2);
+            PickupPharmacyName = new Label();
+            PickupPharmacyName.SetBinding(Label.TextProperty, "SelectedPharmacyName");
+            PickupPharmacyName.SetDynamicResource(StyleProperty, "readOnlyLabel");
+            pickupTextLayout.Children.Add(PickupPharmacyName);
 
             PickupHeader.Children.Add(pickupTextLayout);
 
-            ClickIcon1 = new Label
+            LocationsToggleIcon = new Label
             {
                 FontSize = 16,
                 HorizontalOptions = LayoutOptions.EndAndExpand,
@@ -234,12 +235,12 @@ namespace welrerio.Views
                 TextColor = Color.FromHex("#9098B1"),
                 Padding = new Thickness(15, 15)
             };
-            ClickIcon1.SetBinding(Label.TextProperty, new Binding(".", source: "\uF106"));
-            ClickIcon1.SetDynamicResource(StyleProperty, "IconLabelSolid");
+            LocationsToggleIcon.SetBinding(Label.TextProperty, new Binding(".", source: FontIcons.DropUp));
+            LocationsToggleIcon.SetDynamicResource(StyleProperty, "IconLabelSolid");
             var pickupTap = new TapGestureRecognizer();
             pickupTap.Tapped += PickupHeaderTapped;
-            ClickIcon1.GestureRecognizers.Add(pickupTap);
-            PickupHeader.Children.Add(ClickIcon1);
+            LocationsToggleIcon.GestureRecognizers.Add(pickupTap);
+            PickupHeader.Children.Add(LocationsToggleIcon);
 
             contentLayout.Children.Add(PickupHeader);
 

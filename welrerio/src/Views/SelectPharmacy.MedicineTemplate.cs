@@ -1,3 +1,4 @@
+using welrerio.Theme;
 using welrerio.ViewModels;
 using System;
 using System.Net.Http;
@@ -32,7 +33,7 @@ namespace welrerio.Views
                 };
                 // Binding "." to a fixed source shows the glyph string itself as the text,
                 // independent of the row's binding context.
-                unselectedIcon.SetBinding(Label.TextProperty, new Binding(".", source: "\uF111"));
+                unselectedIcon.SetBinding(Label.TextProperty, new Binding(".", source: FontIcons.UnCheckedButton));
                 unselectedIcon.SetDynamicResource(VisualElement.StyleProperty, "IconLabelRegular");
 
                 var selectedIcon = new Label
@@ -42,7 +43,7 @@ namespace welrerio.Views
                     WidthRequest = 20d,
                     MinimumHeightRequest = 20d
                 };
-                selectedIcon.SetBinding(Label.TextProperty, new Binding(".", source: "\uF192"));
+                selectedIcon.SetBinding(Label.TextProperty, new Binding(".", source: FontIcons.CheckedButton));
                 // Both icons share one grid cell. The unselected glyph always stays visible, and
                 // the selected glyph is drawn over it only while IsSelected is true.
                 selectedIcon.SetBinding(VisualElement.IsVisibleProperty, "IsSelected");
@@ -100,7 +101,7 @@ namespace welrerio.Views
                     VerticalOptions = LayoutOptions.CenterAndExpand,
                     HorizontalOptions = LayoutOptions.EndAndExpand
                 };
-                arrowLabel.SetBinding(Label.TextProperty, new Binding(".", source: "\uF105"));
+                arrowLabel.SetBinding(Label.TextProperty, new Binding(".", source: FontIcons.Right));
                 arrowLabel.SetDynamicResource(VisualElement.StyleProperty, "IconLabelSolid");
 
                 var arrowStack = new StackLayout

@@ -1,3 +1,4 @@
+using welrerio.Theme;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -40,7 +41,7 @@ namespace welrerio.Views
                 };
                 // Binding "." to a constant source makes the label show the glyph string itself,
                 // independent of the row's data item.
-                unselectedIcon.SetBinding(Label.TextProperty, new Binding(".", source: "\uF111"));
+                unselectedIcon.SetBinding(Label.TextProperty, new Binding(".", source: FontIcons.UnCheckedButton));
                 unselectedIcon.SetDynamicResource(VisualElement.StyleProperty, "IconLabelRegular");
                 iconGrid.Children.Add(unselectedIcon);
 
@@ -53,7 +54,7 @@ namespace welrerio.Views
                 };
                 // Both glyphs sit in the same grid cell, so the solid glyph is drawn over the
                 // regular one whenever it is visible.
-                selectedIcon.SetBinding(Label.TextProperty, new Binding(".", source: "\uF192"));
+                selectedIcon.SetBinding(Label.TextProperty, new Binding(".", source: FontIcons.CheckedButton));
                 // Only this icon is bound to IsSelected; the regular icon stays visible underneath
                 // at all times.
                 selectedIcon.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsSelected"));

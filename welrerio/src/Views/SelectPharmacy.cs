@@ -2,6 +2,7 @@ using welrerio.APIServices.Models;
 using welrerio.Enums;
 using welrerio.model;
 using welrerio.Resources;
+using welrerio.Theme;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -76,7 +77,7 @@ namespace welrerio.Views
             Locations.IsVisible = App.loginMode == LoginMode.Single;
             NavBar.HideSignOutButton = App.loginMode == LoginMode.Single;
 
-                SelectAllMedcineHeader.IsVisible = (App.loginMode == LoginMode.Several);
+                SelectAllMedicineHeader.IsVisible = (App.loginMode == LoginMode.Several);
                 if (App.loginMode == LoginMode.Several)
                 {
                     DeliveryHeader.IsVisible = true;
@@ -90,17 +91,17 @@ namespace welrerio.Views
                 Locations.IsVisible = App.AppData.Pharmacy.DeliveryPossible;
                 PickupHeader.IsVisible = App.AppData.Pharmacy.DeliveryPossible;
 
-            // ClickIcon1 glyphs are paired with list state: F106 is used for open and F107 for
+            // LocationsToggleIcon glyphs are paired with list state: F106 is used for open and F107 for
             // closed, as elsewhere in this page.
             if (!App.AppData.Setting.DirectDeliveryVisible)
                 {
                     Locations.IsVisible = false;
-                    ClickIcon1.Text = "\uF107";
+                    LocationsToggleIcon.Text = FontIcons.DropDown;
                 }
                 else
                 {
                     Locations.IsVisible = true;
-                    ClickIcon1.Text = "\uF106";
+                    LocationsToggleIcon.Text = FontIcons.DropUp;
                 }
 
             if (App.loginMode == LoginMode.Single && App.AppData.Setting.AllowPatientRemarks)
@@ -183,7 +184,7 @@ namespace welrerio.Views
             }
             IndicatorSL.IsVisible = false;
             Indicator.IsRunning = false;
-            if (response != null && response.Status == 0)
+            if (response != null && response.Status == BsnLoginCmdResultStatus.Succesvol)
             {
                 App.patientDossier = response;
                 App.PatientNumberMemory = response.PatientNumber;
@@ -199,7 +200,7 @@ namespace welrerio.Views
                     PickupHeading.Text = Preferences.Get("AppLanguage", "nl-NL") == "en-US" ? "Pickup location" : "Afhaallocatie";
                     DeliveryHeader.IsVisible = false;
                     Locations.IsVisible = false;
-                    ClickIcon1.IsVisible = false;
+                    LocationsToggleIcon.IsVisible = false;
                 }
                 else if (viewModel.PickupLocationsList.Count > 1)
                 {
@@ -253,16 +254,15 @@ namespace welrerio.Views
 
         void PharmacyTapped(object sender, EventArgs e)
         {
-            var height = Locations.Height;
             var pharmacy = (LocationModel)((ViewCell)sender).BindingContext;
             // The tapped row is located by its position in the bound collection, so ItemsSource
             // must be the ObservableCollection of LocationModel.
             var LocationIndex = ((ObservableCollection<LocationModel>)Locations.ItemsSource).IndexOf(pharmacy);
 
-            viewModel.updateSelectedPharamacy(LocationIndex);
+            viewModel.updateSelectedPharmacy(LocationIndex);
 
-            PharmacySelected.Text = pharmacy.Name;
-            PharmacySelected2.Text = pharmacy.Name;
+            DeliveryPharmacyName.Text = pharmacy.Name;
+            PickupPharmacyName.Text = pharmacy.Name;
         }
 
         void HandleSelectionTap(object sender, EventArgs e)
@@ -332,44 +332,44 @@ namespace welrerio.Views
                     if (result.requestStatus == AddAanvraagCmdResultStatus.AlAangevraagd)
                     {
                         var language = Preferences.Get("AppLanguage", "nl-NL");
-                        string str = language.Substring(0, 3) + "AanvraagErrorAlAangevraagd";
-                        errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(str) ? App.AppData.Setting.ResourceStrings[str] : AppLanguage.already_requested;
+                        string resourceKey = language.Substring(0, 3) + "AanvraagErrorAlAangevraagd";
+                        errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(resourceKey) ? App.AppData.Setting.ResourceStrings[resourceKey] : AppLanguage.already_requested;
                     }
                     else if (result.requestStatus == AddAanvraagCmdResultStatus.AisCombinatieNietJuist)
                     {
                         var language = Preferences.Get("AppLanguage", "nl-NL");
-                        string str = language.Substring(0, 3) + "AanvraagErrorCombinatieNietJuist";
-                        errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(str) ? App.AppData.Setting.ResourceStrings[str] : AppLanguage.AanvraagErrorCombinatieNietJuist;
+                        string resourceKey = language.Substring(0, 3) + "AanvraagErrorCombinatieNietJuist";
+                        errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(resourceKey) ? App.AppData.Setting.ResourceStrings[resourceKey] : AppLanguage.AanvraagErrorCombinatieNietJuist;
                     }
                     else if (result.requestStatus == AddAanvraagCmdResultStatus.MedicijnUitsluiting)
                     {
                         var language = Preferences.Get("AppLanguage", "nl-NL");
-                        string str = language.Substring(0, 3) + "AanvraagErrorMedicijnUitsluting";
-                        errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(str) ? App.AppData.Setting.ResourceStrings[str] : AppLanguage.AanvraagErrorMedicijnUitsluiting;
+                        string resourceKey = language.Substring(0, 3) + "AanvraagErrorMedicijnUitsluting";
+                        errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(resourceKey) ? App.AppData.Setting.ResourceStrings[resourceKey] : AppLanguage.AanvraagErrorMedicijnUitsluiting;
                     }
                     else if (result.requestStatus == AddAanvraagCmdResultStatus.HerhaalregelBestaatNiet)
                     {
                         var language = Preferences.Get("AppLanguage", "nl-NL");
-                        string str = language.Substring(0, 3) + "HerhaalregelBestaatNiet";
-                        errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(str) ? App.AppData.Setting.ResourceStrings[str] : AppLanguage.HerhaalregelBestaatNiet;
+                        string resourceKey = language.Substring(0, 3) + "HerhaalregelBestaatNiet";
+                        errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(resourceKey) ? App.AppData.Setting.ResourceStrings[resourceKey] : AppLanguage.HerhaalregelBestaatNiet;
                     }
                     else if (result.requestStatus == AddAanvraagCmdResultStatus.GestopteMedicatie)
                     {
                         var language = Preferences.Get("AppLanguage", "nl-NL");
-                        string str = language.Substring(0, 3) + "AnvraagErrorGestopteMedicatie";
-                        errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(str) ? App.AppData.Setting.ResourceStrings[str] : AppLanguage.GestopteMedicatie;
+                        string resourceKey = language.Substring(0, 3) + "AnvraagErrorGestopteMedicatie";
+                        errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(resourceKey) ? App.AppData.Setting.ResourceStrings[resourceKey] : AppLanguage.GestopteMedicatie;
                     }
                     else if (result.requestStatus == AddAanvraagCmdResultStatus.OnverwachteFout)
                     {
                         var language = Preferences.Get("AppLanguage", "nl-NL");
-                        string str = language.Substring(0, 3) + "AanvraagErrorOnverwachteFout";
-                        errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(str) ? App.AppData.Setting.ResourceStrings[str] : AppLanguage.unexpected_error;
+                        string resourceKey = language.Substring(0, 3) + "AanvraagErrorOnverwachteFout";
+                        errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(resourceKey) ? App.AppData.Setting.ResourceStrings[resourceKey] : AppLanguage.unexpected_error;
                     }
                     else
                     {
                         var language = Preferences.Get("AppLanguage", "nl-NL");
-                        string str = language.Substring(0, 3) + "AanvraagErrorPatiëntNiettoegestaan";
-                        errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(str) ? App.AppData.Setting.ResourceStrings[str] : AppLanguage.patient_not_allowed_error;
+                        string resourceKey = language.Substring(0, 3) + "AanvraagErrorPatiëntNiettoegestaan";
+                        errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(resourceKey) ? App.AppData.Setting.ResourceStrings[resourceKey] : AppLanguage.patient_not_allowed_error;
                     }
                     msg = errorMessage;
                     msg = msg.Replace("{medicijnaam}", medicine);
@@ -449,38 +449,38 @@ namespace welrerio.Views
                             var language = Preferences.Get("AppLanguage", "nl-NL");
                             if (result.requestStatus == AddAanvraagCmdResultStatus.AlAangevraagd)
                             {
-                                string str = language.Substring(0, 3) + "AanvraagErrorAlAangevraagd";
-                                errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(str) ? App.AppData.Setting.ResourceStrings[str] : AppLanguage.already_requested;
+                                string resourceKey = language.Substring(0, 3) + "AanvraagErrorAlAangevraagd";
+                                errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(resourceKey) ? App.AppData.Setting.ResourceStrings[resourceKey] : AppLanguage.already_requested;
                             }
                             else if (result.requestStatus == AddAanvraagCmdResultStatus.AisCombinatieNietJuist)
                             {
-                                string str = language.Substring(0, 3) + "AanvraagErrorCombinatieNietJuist";
-                                errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(str) ? App.AppData.Setting.ResourceStrings[str] : AppLanguage.AanvraagErrorCombinatieNietJuist;
+                                string resourceKey = language.Substring(0, 3) + "AanvraagErrorCombinatieNietJuist";
+                                errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(resourceKey) ? App.AppData.Setting.ResourceStrings[resourceKey] : AppLanguage.AanvraagErrorCombinatieNietJuist;
                             }
                             else if (result.requestStatus == AddAanvraagCmdResultStatus.MedicijnUitsluiting)
                             {
-                                string str = language.Substring(0, 3) + "AanvraagErrorMedicijnUitsluting";
-                                errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(str) ? App.AppData.Setting.ResourceStrings[str] : AppLanguage.AanvraagErrorMedicijnUitsluiting;
+                                string resourceKey = language.Substring(0, 3) + "AanvraagErrorMedicijnUitsluting";
+                                errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(resourceKey) ? App.AppData.Setting.ResourceStrings[resourceKey] : AppLanguage.AanvraagErrorMedicijnUitsluiting;
                             }
                             else if (result.requestStatus == AddAanvraagCmdResultStatus.HerhaalregelBestaatNiet)
                             {
-                                string str = language.Substring(0, 3) + "HerhaalregelBestaatNiet";
-                                errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(str) ? App.AppData.Setting.ResourceStrings[str] : AppLanguage.HerhaalregelBestaatNiet;
+                                string resourceKey = language.Substring(0, 3) + "HerhaalregelBestaatNiet";
+                                errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(resourceKey) ? App.AppData.Setting.ResourceStrings[resourceKey] : AppLanguage.HerhaalregelBestaatNiet;
                             }
                             else if (result.requestStatus == AddAanvraagCmdResultStatus.GestopteMedicatie)
                             {
-                                string str = language.Substring(0, 3) + "AnvraagErrorGestopteMedicatie";
-                                errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(str) ? App.AppData.Setting.ResourceStrings[str] : AppLanguage.GestopteMedicatie;
+                                string resourceKey = language.Substring(0, 3) + "AnvraagErrorGestopteMedicatie";
+                                errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(resourceKey) ? App.AppData.Setting.ResourceStrings[resourceKey] : AppLanguage.GestopteMedicatie;
                             }
                             else if (result.requestStatus == AddAanvraagCmdResultStatus.OnverwachteFout)
                             {
-                                string str = language.Substring(0, 3) + "AanvraagErrorOnverwachteFout";
-                                errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(str) ? App.AppData.Setting.ResourceStrings[str] : AppLanguage.unexpected_error;
+                                string resourceKey = language.Substring(0, 3) + "AanvraagErrorOnverwachteFout";
+                                errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(resourceKey) ? App.AppData.Setting.ResourceStrings[resourceKey] : AppLanguage.unexpected_error;
                             }
                             else
                             {
-                                string str = language.Substring(0, 3) + "AanvraagErrorPatiëntNiettoegestaan";
-                                errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(str) ? App.AppData.Setting.ResourceStrings[str] : AppLanguage.patient_not_allowed_error;
+                                string resourceKey = language.Substring(0, 3) + "AanvraagErrorPatiëntNiettoegestaan";
+                                errorMessage = App.AppData.Setting.ResourceStrings != null && App.AppData.Setting.ResourceStrings.ContainsKey(resourceKey) ? App.AppData.Setting.ResourceStrings[resourceKey] : AppLanguage.patient_not_allowed_error;
                             }
                             // The placeholders {medicijnaam}, {aanvraagdatum} and {herhaalnummer}
                             // are replaced with this result's values. For example, "{medicijnaam}
@@ -528,11 +528,11 @@ namespace welrerio.Views
             if (Locations.IsVisible)
             {
                 Locations.IsVisible = false;
-                ClickIcon1.Text = "\uF107";
+                LocationsToggleIcon.Text = FontIcons.DropDown;
                 return;
             }
             Locations.IsVisible = true;
-            ClickIcon1.Text = "\uF106";
+            LocationsToggleIcon.Text = FontIcons.DropUp;
         }
 
         private void SelectDrugsTapped(object sender, EventArgs e)
@@ -544,11 +544,11 @@ namespace welrerio.Views
                 if (Medicines.IsVisible)
                 {
                     Medicines.IsVisible = false;
-                    ClickIcon.Text = "\uF107";
+                    MedicinesToggleIcon.Text = FontIcons.DropDown;
                     return;
                 }
                 Medicines.IsVisible = true;
-                ClickIcon.Text = "\uF106";
+                MedicinesToggleIcon.Text = FontIcons.DropUp;
             }
         }
 

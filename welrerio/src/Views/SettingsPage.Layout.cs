@@ -1,4 +1,5 @@
 using welrerio.Resources;
+using welrerio.Theme;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -115,7 +116,7 @@ namespace welrerio.Views
 
             Label PharmacyCodeArrow = new Label
             {
-                Text = "\uF105",
+                Text = FontIcons.Right,
                 FontSize = 20,
                 TextColor = Color.FromHex("#9098B1"),
                 VerticalOptions = LayoutOptions.Center,
@@ -157,7 +158,7 @@ namespace welrerio.Views
 
             Label LanguageArrow = new Label
             {
-                Text = "\uF105",
+                Text = FontIcons.Right,
                 FontSize = 20,
                 TextColor = Color.FromHex("#9098B1"),
                 VerticalOptions = LayoutOptions.Center,
@@ -197,7 +198,7 @@ namespace welrerio.Views
 
             Label PrivacyArrow = new Label
             {
-                Text = "\uF105",
+                Text = FontIcons.Right,
                 FontSize = 20,
                 TextColor = Color.FromHex("#9098B1"),
                 VerticalOptions = LayoutOptions.Center,
@@ -246,7 +247,7 @@ namespace welrerio.Views
 
             Label MobileNumberArrow = new Label
             {
-                Text = "\uF105",
+                Text = FontIcons.Right,
                 FontSize = 20,
                 TextColor = Color.FromHex("#9098B1"),
                 VerticalOptions = LayoutOptions.Center,
@@ -315,7 +316,7 @@ namespace welrerio.Views
 
             Label HomeIcon = new Label
             {
-                Text = "\uF015",
+                Text = FontIcons.Home,
                 TextColor = Color.FromHex("#9098B1"),
                 HorizontalOptions = LayoutOptions.Center,
                 HorizontalTextAlignment = TextAlignment.Center,
@@ -347,7 +348,7 @@ namespace welrerio.Views
 
             Label SettingsIcon = new Label
             {
-                Text = "\uF013",
+                Text = FontIcons.Settings,
                 TextColor = Color.FromHex("#224C63"),
                 HorizontalOptions = LayoutOptions.Center,
                 HorizontalTextAlignment = TextAlignment.Center,
@@ -375,7 +376,7 @@ namespace welrerio.Views
 
             Label ContactIcon = new Label
             {
-                Text = "\uF0E0",
+                Text = FontIcons.Envelope,
                 TextColor = Color.FromHex("#9098B1"),
                 HorizontalOptions = LayoutOptions.Center,
                 HorizontalTextAlignment = TextAlignment.Center,
@@ -409,9 +410,9 @@ namespace welrerio.Views
             {
                 ColumnDefinitions =
                 {
-                    new ColumnDefinition{ Width = new GridLength(1, GridUnitType.Star) },
-                    new ColumnDefinition{ Width = new GridLength(1, GridUnitType.Star) },
-                    new ColumnDefinition{ Width = new GridLength(1, GridUnitType.Star) }
+                    new ColumnDefinition{ Width = GridLength.Star },
+                    new ColumnDefinition{ Width = GridLength.Star },
+                    new ColumnDefinition{ Width = GridLength.Star }
                 }
             };
             BottomGrid.Children.Add(HomeTab, 0, 0);

@@ -27,7 +27,7 @@ namespace welrerio.Views
                 MainColumn.Width = new GridLength(120, GridUnitType.Star);
                 MainStackLayout.Margin = new Thickness(-7, 0, 0, 0);
             }
-            else if(Device.Idiom == TargetIdiom.Tablet && Device.RuntimePlatform == "iOS")
+            else if(Device.Idiom == TargetIdiom.Tablet && Device.RuntimePlatform == Device.iOS)
             {
                 MainColumn.Width = new GridLength(77, GridUnitType.Star);
                 SidebarColumn.Width = new GridLength(23, GridUnitType.Star);
@@ -57,15 +57,15 @@ namespace welrerio.Views
             // Wraps to 0 after the last box, e.g. index 3 with 4 children gives 0, so ElementAt
             // never goes out of range.
             int nextIndex = currentIndex + 1 >= list.Count ? 0 : currentIndex + 1;
-            View v = list.ElementAt(nextIndex);
+            View nextEntry = list.ElementAt(nextIndex);
             // The fourth box (index 3) keeps focus so the wrap to index 0 never takes effect;
             // typing the last digit leaves the cursor in place.
             if (currentIndex != 3)
             {
-                v?.Focus();
+                nextEntry?.Focus();
             }
         }
-        private async void PrivacyButtonClicked(object sender, EventArgs e)
+        private async void VerifyButtonClicked(object sender, EventArgs e)
         {
             if (!CrossConnectivity.Current.IsConnected)
             {
@@ -108,8 +108,8 @@ namespace welrerio.Views
         {
             base.OnAppearing();
             // SafeAreaInsets is an iOS-specific value; the 5 adds spacing below the top inset.
-            Thickness ts = Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.SafeAreaInsets(On<Xamarin.Forms.PlatformConfiguration.iOS>());
-            NavBar.SetTopPadding(ts.Top + 5);
+            Thickness safeInsets = Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.SafeAreaInsets(On<Xamarin.Forms.PlatformConfiguration.iOS>());
+            NavBar.SetTopPadding(safeInsets.Top + 5);
             SideBar.UpdateNotificationCount();
         }
     }

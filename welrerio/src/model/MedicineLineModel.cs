@@ -120,24 +120,24 @@ namespace welrerio.model
         /// Copies the wire fields into bindable properties. IsSelected is assigned before Status,
         /// but the getter reads Status at call time, so the order does not change the result.
         /// </summary>
-        public MedicineLineModel(MedicineRequestLine MedicineLines, bool isSelected)
+        public MedicineLineModel(MedicineRequestLine line, bool isSelected)
         {
-            Quantity = MedicineLines.Quantity;
-            RecipeDate = MedicineLines.RecipeDate;
+            Quantity = line.Quantity;
+            RecipeDate = line.RecipeDate;
             // Server remarks win; when they are null or empty, the value kept in Preferences under
             // the medicine name is used, with "" as the fallback.
-            Remarks = !string.IsNullOrEmpty(MedicineLines.Remarks) ? MedicineLines.Remarks : Preferences.Get(MedicineLines.MedicineName, "");
-            RepeatNumber = MedicineLines.RepeatNumber;
-            Unit = MedicineLines.Unit;
-            Checked = MedicineLines.Checked;
-            Dosage = MedicineLines.Dosage;
+            Remarks = !string.IsNullOrEmpty(line.Remarks) ? line.Remarks : Preferences.Get(line.MedicineName, "");
+            RepeatNumber = line.RepeatNumber;
+            Unit = line.Unit;
+            Checked = line.Checked;
+            Dosage = line.Dosage;
             IsSelected = isSelected;
-            GpkCode = MedicineLines.GpkCode;
-            HpkCode = MedicineLines.HpkCode;
-            Status = MedicineLines.Status;
-            MedicineName = MedicineLines.MedicineName;
-            StatusColor = MedicineLines.StatusColor;
-            StatusBg = MedicineLines.StatusBg;
+            GpkCode = line.GpkCode;
+            HpkCode = line.HpkCode;
+            Status = line.Status;
+            MedicineName = line.MedicineName;
+            StatusColor = line.StatusColor;
+            StatusBg = line.StatusBg;
         }
 
         /// <summary>

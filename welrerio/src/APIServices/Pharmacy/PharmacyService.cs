@@ -108,11 +108,11 @@ namespace welrerio.APIServices.Pharmacy
             var getUrl = new Uri(new Uri(baseUrl + (baseUrl.EndsWith("/", StringComparison.Ordinal) ? "" : "/")), string.Format("pharmacy/logout/{0}", id)).ToString();
             // The device token is serialised here, so the body CallApi receives is already a JSON
             // string.
-            var contetnt = JsonConvert.SerializeObject(new Dictionary<string, object>
+            var content = JsonConvert.SerializeObject(new Dictionary<string, object>
             {
                 { "deviceToken", token },
             });
-            return await this.CallApi<bool, string>(new Uri(getUrl), Client, MethodType.POST, contetnt);
+            return await this.CallApi<bool, string>(new Uri(getUrl), Client, MethodType.POST, content);
         }
         /// <summary>
         /// All six values go into the path in this fixed order, the bsn included; the server

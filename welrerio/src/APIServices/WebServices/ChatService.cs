@@ -40,7 +40,7 @@ namespace welrerio.APIServices.WebServices
 
                 // The server's "Start" call supplies the session id that every later Send,
                 // SendFile and SetMessagesRead call passes along.
-                App.hubConnection.On<object, object, object>("Start", (sessionId, userId, oy) =>
+                App.hubConnection.On<object, object, object>("Start", (sessionId, userId, users) =>
                 {
                     App.HubSessionId = sessionId.ToString();
                     SessionStarted?.Invoke();

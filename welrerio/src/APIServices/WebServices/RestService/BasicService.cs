@@ -22,11 +22,11 @@ namespace ApiServices.WebServices.RestService
 {
     public class BasicService
     {
-        private const string A = "YOUR_API_KEY";
-        private const string S = "YOUR_SALT";
+        private const string ApiKeyPlaceholder = "YOUR_API_KEY";
+        private const string SaltPlaceholder = "YOUR_SALT";
         public void AddHeaders(HttpRequestMessage request)
         {
-            var box = DependencyService.Get<APIDependencyServices>();
+            var platformServices = DependencyService.Get<APIDependencyServices>();
 
             // A fresh GUID per request is signed, so no two requests carry the same Salt and
             // Signature.
@@ -34,12 +34,12 @@ namespace ApiServices.WebServices.RestService
 
             // The HMAC key is the salt from the platform service; the server needs that same value
             // to check Signature.
-            var Salter = new HMACSHA256(Encoding.UTF8.GetBytes(box.GetSalt()));
+            var hmac = new HMACSHA256(Encoding.UTF8.GetBytes(platformServices.GetSalt()));
 
-            var hashed = Convert.ToBase64String(Salter.ComputeHash(Encoding.UTF8.GetBytes(newsalt)));
+            var hashed = Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(newsalt)));
 
-            request.Headers.Add("ApiKey", box.GetApiKey());
-            box.GetPlatformSpecificHeaders(request);
+            request.Headers.Add("ApiKey", platformServices.GetApiKey());
+            platformServices.GetPlatformSpecificHeaders(request);
             request.Headers.Add("Salt", newsalt);
             // Base64 can hold '+', '/' and '=', so the signature is URL-encoded before it goes
             // into the header.
@@ -81,13 +81,13 @@ namespace ApiServices.WebServices.RestService
                 // Any value other than GET sends a POST.
                 httpRequestMessage.Method = new HttpMethod(methodType == MethodType.GET ? "GET" : "POST");
                 httpRequestMessage.RequestUri = Url;
-                string SerializeObject = null;
+                string requestJson = null;
                 // With null content there is no body and no JSON content type.
                 if (RequestContent != null)
                 {
-                    SerializeObject = JsonConvert.SerializeObject(RequestContent);
+                    requestJson = JsonConvert.SerializeObject(RequestContent);
 
-                    httpRequestMessage.Content = new StringContent(SerializeObject, Encoding.UTF8);
+                    httpRequestMessage.Content = new StringContent(requestJson, Encoding.UTF8);
                     httpRequestMessage.Content.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json; charset=utf-8");
                 }
                 HttpResponseMessage _httpResponse = await Client.HttpClient.SendAsync(httpRequestMessage);
@@ -129,12 +129,12 @@ namespace ApiServices.WebServices.RestService
                 AddHeaders(httpRequestMessage);
                 httpRequestMessage.Method = new HttpMethod(methodType == MethodType.GET ? "GET" : "POST");
                 httpRequestMessage.RequestUri = Url;
-                string SerializeObject = null;
+                string requestJson = null;
                 if (RequestContent != null)
                 {
-                    SerializeObject = JsonConvert.SerializeObject(RequestContent);
+                    requestJson = JsonConvert.SerializeObject(RequestContent);
 
-                    httpRequestMessage.Content = new StringContent(SerializeObject, Encoding.UTF8);
+                    httpRequestMessage.Content = new StringContent(requestJson, Encoding.UTF8);
                     httpRequestMessage.Content.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json; charset=utf-8");
                 }
                 HttpResponseMessage _httpResponse = await Client.HttpClient.SendAsync(httpRequestMessage);
