@@ -17,8 +17,7 @@ namespace welrerio.Controls
         {
             var myControl = (NavigationBar)Sender;
             myControl.Notifications.IsVisible = !(bool)newValue;
-            if (myControl.HideBackButton && myControl.HideNotificationButton)
-                myControl.TitleText.HorizontalOptions = LayoutOptions.Center;
+            myControl.CenterTitleWhenButtonsHidden();
         });
 
         public bool HideNotificationButton
@@ -32,8 +31,7 @@ namespace welrerio.Controls
         {
             var myControl = (NavigationBar)Sender;
             myControl.Back.IsVisible = !(bool)newValue;
-            if (myControl.HideBackButton && myControl.HideNotificationButton)
-                myControl.TitleText.HorizontalOptions = LayoutOptions.Center;
+            myControl.CenterTitleWhenButtonsHidden();
         });
 
         public bool HideBackButton
@@ -75,6 +73,11 @@ namespace welrerio.Controls
         {
             InitializeComponent();
             // The same check runs again when a page sets either hide property.
+            CenterTitleWhenButtonsHidden();
+        }
+
+        void CenterTitleWhenButtonsHidden()
+        {
             if (HideBackButton && HideNotificationButton)
                 TitleText.HorizontalOptions = LayoutOptions.Center;
         }

@@ -438,7 +438,7 @@ namespace welrerio.ViewModels
                     pharmacyNumber = App.AppData.Pharmacy.RelationNumber,
                     repeatNumber = App.repeatNumber,
                     birthYear = App.birthYear,
-                    locationNumber = _pickupLocations[PickupLocationsList.Count > SelectedIndex ? SelectedIndex : 0].LocationNumber,
+                    locationNumber = getSelectedPharmacy().LocationNumber,
                     deliver = isDelivery,
                     remarks = Xamarin.Essentials.Preferences.Get("SingleOrderRemark", "")
                 };
@@ -474,7 +474,7 @@ namespace welrerio.ViewModels
                                 pharmacyNumber = App.AppData.Pharmacy.RelationNumber,
                                 repeatNumber = item.RepeatNumber,
                                 birthYear = App.birthYear,
-                                locationNumber = _pickupLocations[PickupLocationsList.Count > SelectedIndex ? SelectedIndex : 0].LocationNumber,
+                                locationNumber = getSelectedPharmacy().LocationNumber,
                                 deliver = isDelivery,
                                 remarks = !String.IsNullOrEmpty(item.Remarks) ? item.Remarks : Xamarin.Essentials.Preferences.Get(item.MedicineName, "")
                             });
